@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class LevelTrigger : MonoBehaviour
+{
+	private GameObject gameScripts;
+	
+	public string level;
+	
+	// Start is called before the first frame update
+	void Start()
+	{
+		gameScripts = GameObject.FindGameObjectWithTag("Scripts");
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+		
+	}
+
+	void OnTriggerEnter(Collider other){
+		if(other.gameObject.tag == "Player"){
+			ChangeLevel();
+		}
+	}
+
+	public void ChangeLevel(){
+        gameScripts.GetComponent<ChangeLevel>().NewLevel(level);
+	}
+}
