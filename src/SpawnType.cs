@@ -1,0 +1,4 @@
+public enum SpawnType
+{
+    Walk, Stay, Sit
+}

@@ -1,0 +1,6 @@
+namespace WireBuilder
+{
+    public class Wire
+    {
+    }
+}

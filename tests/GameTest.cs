@@ -1,0 +1,50 @@
+// The shared fixture: each test starts the host's scenes fresh, with Global's statics at their
+// start values, a temporary working and persistent data folder, and Random seeded.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly Commands game = new Commands();
+    readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    readonly string oldDirectory = Directory.GetCurrentDirectory();
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(Path.Combine(folder, "Data"));
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Config.xml"), Path.Combine(folder, "Data", "Config.xml"));
+        Directory.SetCurrentDirectory(folder);
+        Application.persistentDataPath = folder;
+        Engine.Reset();
+        typeof(Global).TypeInitializer.Invoke(null, null);
+        Global.isPassed = false;
+        typeof(WireBuilder.WireManager).TypeInitializer.Invoke(null, null);
+        UnityEngine.Random.InitState(1);
+    }
+
+    /// <summary>Starts the host at a scene: MainMenu, or a level entered as a new game does.</summary>
+    protected void Start(string scene = "SmallTown") => game.Start(scene);
+
+    /// <summary>Runs commands and returns what they printed and the screen after them.</summary>
+    protected string Run(params string[] lines)
+    {
+        string output = "";
+        foreach (var line in lines) output += game.Run(line);
+        return output + game.Screen();
+    }
+
+    protected static GameObject Obj(string name) => Commands.Find(name);
+    protected static T Get<T>(string name) => Obj(name).GetComponent<T>();
+    protected static GameObject Scripts => GameObject.FindGameObjectWithTag("Scripts");
+
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(oldDirectory);
+        try { Directory.Delete(folder, true); } catch (IOException) { }
+    }
+}

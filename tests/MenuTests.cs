@@ -1,0 +1,136 @@
+// J1-J5: main menu, new game and continue, options, in-game menu, pause and crosshair.
+using System.IO;
+using StarterAssets;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    [Fact]
+    public void J1_MainMenuShowsGlowsHoversAndStepsItemsWithinTheList()
+    {
+        Start("MainMenu");
+        string screen = Run("wait 0.5", "hover NewGameButton");
+        Assert.Contains("[MainMenu]", screen);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.NotEqual(0.2f, Get<TMP_Text>("Title").fontSharedMaterial.GetFloat(ShaderUtilities.ID_GlowOffset));
+        Assert.Equal((Color)new Color32(245, 245, 137, 255), Get<TMP_Text>("NewGameButtonLabel").color);
+        Run("leave NewGameButton");
+        Assert.Equal(Color.white, Get<TMP_Text>("NewGameButtonLabel").color);
+
+        Run("click Scripts LeftMenuItem");
+        Assert.True(Obj("ItemRevolver").active);
+        screen = Run("click Scripts RightMenuItem", "click Scripts RightMenuItem", "click Scripts RightMenuItem");
+        Assert.True(Obj("ItemAirship").active);
+        Assert.False(Obj("ItemRevolver").active);
+        Assert.Contains("\"Airship\"", screen);
+    }
+
+    [Theory]
+    [InlineData("StartGame")]
+    [InlineData("ResumeGame")]
+    public void J2_NewGameAndContinueGoThroughLoadingToTheHouseSpawn(string button)
+    {
+        Start("MainMenu");
+        Global.isPassed = true;
+        Assert.Contains("[Loading]", Run("click Scripts " + button, "wait 0.5"));
+        Assert.NotEqual(0f, Obj("Radiation").transform.eulerAngles.y);
+        Assert.Contains("[SmallTown]", Run("wait 0.6"));
+        Assert.Equal(Obj("houseSpawn").transform.position, Obj("Player").transform.position);
+        Assert.Equal(button == "ResumeGame", Global.isPassed);
+    }
+
+    [Fact]
+    public void J3_OptionsAreSavedAndReadBackAtTheNextStart()
+    {
+        Start("MainMenu");
+        Get<Slider>("VolumeSlider").value = 0.25f;
+        Get<Slider>("MouseSlider").value = 2.5f;
+        Run("click Scripts ToOptions", "click Scripts LeftResolution", "click Scripts RightQuality", "click Scripts RightLanguage",
+            "click Scripts RightLanguage", "click Scripts SaveOptions");
+        Assert.Equal("1600 x 900", Get<TMP_Text>("ResolutionText").text);
+        Assert.Equal(1600, UnityEngine.Screen.width);
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
+        Assert.Equal(0.25f, AudioListener.volume);
+        Assert.Contains("<Volume>0.25</Volume>", File.ReadAllText("Data/Config.xml"));
+        Assert.Equal("Spanish", PlayerPrefs.GetString("Language"));
+
+        Start("SmallTown");
+        Assert.Equal(0.25f, Get<Slider>("VolumeSlider").value);
+        Assert.Equal(2.5f, Get<FirstPersonController>("Player").RotationSpeed);
+        Assert.Equal("Spanish", Get<TMP_Text>("LanguageText").text);
+    }
+
+    [Fact]
+    public void J3_OptionListsStopAtTheirEnds()
+    {
+        Start("MainMenu");
+        for (int i = 0; i < 12; i++) Run("click Scripts RightLanguage", "click Scripts RightResolution", "click Scripts LeftQuality");
+        Assert.Equal("Chinese", Get<TMP_Text>("LanguageText").text);
+        Assert.Equal("1920 x 1080", Get<TMP_Text>("ResolutionText").text);
+        Assert.Equal("Ultra", Get<TMP_Text>("QualityText").text);
+        for (int i = 0; i < 12; i++) Run("click Scripts LeftLanguage", "click Scripts LeftResolution", "click Scripts RightQuality");
+        Assert.Equal("English", Get<TMP_Text>("LanguageText").text);
+        Assert.Equal("1280 x 720", Get<TMP_Text>("ResolutionText").text);
+        Assert.Equal("Low", Get<TMP_Text>("QualityText").text);
+    }
+
+    [Fact]
+    public void J4_EscapeOpensTheMenuAndItsButtonsResumeLeaveAndQuit()
+    {
+        Start();
+        Assert.Contains("time scale 0", Run("press Escape"));
+        Assert.True(Obj("MenuCanvas").active);
+        Assert.Contains("time scale 1", Run("click Scripts BackToGame"));
+        Assert.False(Obj("MenuCanvas").active);
+        Run("press Escape", "press Escape");
+        Assert.False(Get<MainMenu>("Scripts").isMenu);
+        Assert.Contains("[MainMenu]", Run("press Escape", "click Scripts ToMainMenu"));
+        Run("click Scripts ExitGame");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void J4_EscapeDoesNothingInTheMainMenuOrWhenDead()
+    {
+        Start("MainMenu");
+        Run("click Scripts ToOptions", "press Escape");
+        Assert.True(Obj("OptionsPanel").active);
+        Start();
+        Get<PlayerParams>("Scripts").playerHealth = 0;
+        Assert.Contains("time scale 1", Run("press Escape"));
+    }
+
+    [Fact]
+    public void J5_PauseStopsTimeFreesTheCursorAndStopsTheController()
+    {
+        Start();
+        Assert.True(Obj("Dot").active);
+        Run("click Scripts PauseOn");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.False(Get<FirstPersonController>("Player").enabled);
+        Assert.True(AudioListener.pause);
+        var before = Obj("Player").transform.position;
+        Run("hold W 0.5");
+        Assert.Equal(before, Obj("Player").transform.position);
+        Run("click Scripts PauseOff");
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.True(Get<CharacterController>("Player").enabled);
+        Assert.False(AudioListener.pause);
+    }
+
+    [Fact]
+    public void AnUnknownSceneLoadsNothingAndUnknownInputChangesNothing()
+    {
+        Start();
+        Application.LoadLevel("Nowhere");
+        string screen = Run("wait 0.1");
+        Assert.Contains("[SmallTown]", screen);
+        Assert.Contains("couldn't be loaded", screen);
+        Assert.StartsWith("unknown command", Run("jump"));
+        Assert.StartsWith("no object named Nobody", Run("goto Nobody"));
+    }
+}
