@@ -104,9 +104,9 @@ namespace Host
         {
             GameObject g = Find(name);
             if (g == null) return NoSuch(name);
-            var targets = g.GetComponents<MonoBehaviour>()
+            var targets = g.GetComponents<Behaviour>()
                 .Select(b => (b, m: b.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-                    .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1))))
+                    .FirstOrDefault(m => (m.Name == method || m.Name == "set_" + method) && m.GetParameters().Length == (arg == null ? 0 : 1))))
                 .Where(x => x.m != null).ToList();
             if (targets.Count == 0) return name + " has no method " + method + "\n";
             foreach (var (b, m) in targets)
@@ -120,7 +120,7 @@ namespace Host
                     else args = new[] { Convert.ChangeType(arg, p, Inv) };
                 }
                 object r = Engine.Invoke(b, m, args);
-                if (r is IEnumerator e) b.StartCoroutine(e);
+                if (r is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
             }
             Engine.Frame();
             return "";
