@@ -43,8 +43,9 @@ namespace Host
                 {
                     case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, Inv, out float s):
                         Frames(s); return "";
-                    case "press" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
-                        Input.SetKey(k, true); Engine.Frame(); Input.SetKey(k, false); Engine.Frame(); return "";
+                    case "press" when w.Length == 2 && w[1].Split('+').All(x => Enum.TryParse(x, out KeyCode _)):
+                        foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), true);
+                        Engine.Frame(); foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), false); Engine.Frame(); return "";
                     case "hold" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode k) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
                         Input.SetKey(k, true); Frames(s); Input.SetKey(k, false); Engine.Frame(); return "";
                     case "scroll" when w.Length == 2 && int.TryParse(w[1], out int n):
