@@ -103,6 +103,7 @@ public class Door : MonoBehaviour
                 if (Quaternion.Angle(transform.localRotation, startDoorRot) < 1)
                 {
                     isBoomed = true;
+                    GetComponent<AudioSource>().PlayOneShot(doorClose[Random.Range(0, doorClose.Length)], 1f);
                 }
             }
         }

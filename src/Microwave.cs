@@ -59,9 +59,10 @@ public class Microwave : MonoBehaviour
     public void MWLeft(){
         if(isPlay == false){
             seconds -= 10;
-            if(seconds <= 0){
+            if(seconds < 0){
                 seconds = 0;
                 if(minutes > 0){
+                    seconds = 50;
                     minutes--;
                 }
             }

@@ -289,8 +289,12 @@ namespace UnityEngine
                 if (g.activeInHierarchy) foreach (var b in g.components.OfType<Behaviour>().ToList()) if (b.enabled) Send(b, "OnEnable");
         }
 
+        /// <summary>The project's script execution order: types listed run before (below 0) or after the rest.</summary>
+        public static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+
         static IEnumerable<Behaviour> Live() => SceneObjects().Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled && !b.destroyed).ToList();
+            .SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled && !b.destroyed)
+            .OrderBy(b => executionOrder.TryGetValue(b.GetType(), out int o) ? o : 0).ToList();
 
         /// <summary>Runs one frame of 1/60 s.</summary>
         public static void Frame()

@@ -1,0 +1,164 @@
+// The level's props (jobs J27-J35): doors, roll doors, drawers, the two elevators, the microwave
+// and food, the tap and bath, the bowling lane and the ambient clock and wind towers. They stand in
+// the region x = -200..-120, facing +x, so that the player walks up to them from the town.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static GameObject Prop(string name, GameObject parent, float x, float y, float z, float sx, float sy, float sz, string tag = null, bool trigger = false)
+        {
+            var g = Box(Obj(name, parent, x, y, z, tag), sx, sy, sz, trigger);
+            Add<AudioSource>(g);
+            return g;
+        }
+
+        static GameObject Door(string name, float z, string tag = "Door", bool closed = false, bool knocking = false)
+        {
+            var d = Prop(name, null, -130, 0, z, 0.1f, 2, 1, tag);
+            d.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
+            Add<Door>(d, x =>
+            {
+                x.openYAngle = tag == "Door" ? 90 : 60;
+                x.doorOpen = Clips("doorOpen", 2); x.doorClose = Clips("doorClose", 2); x.doorCreak = Clips("doorCreak", 1);
+                x.doorClosed = Clip("doorClosed"); x.doorKnock = Clip("doorKnock");
+                x.isClosed = closed; x.isKnocking = knocking;
+                if (tag == "Door") { x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f); }
+            });
+            return d;
+        }
+
+        static GameObject RollDoor(string name, GameObject parent, float x, float y, float z, float zOffset) =>
+            Add<RollDoor>(Obj(name, parent, x, y, z), r => { r.zOffset = zOffset; r.speed = 1; }).gameObject;
+
+        static GameObject Light(string name, GameObject parent, float x, float y, float z) =>
+            Add<Renderer>(Box(Obj(name, parent, x, y, z), 0.1f, 0.1f, 0.1f), r => r.material = dim).gameObject;
+
+        static readonly Material dim = new Material("dim"), bright = new Material("bright");
+
+        static partial void PropJobs()
+        {
+            // J27 doors: a plain one with handles, a neighbour's that knocks, a locked one, a car door.
+            Door("FrontDoor", -40);
+            Door("NeighbourDoor", -37, closed: true, knocking: true);
+            Door("LockedDoor", -34, closed: true);
+            Door("OldCarDoor", -31, "CarDoor");
+
+            // J28 a double roll door and the passage trigger in front of it; a crate beside it.
+            Add<RollDoorTrigger>(Box(Obj("RollDoorTrigger", x: -132, y: 1, z: -25), 3, 2, 3, true), t =>
+                t.rollDoors = new[] { RollDoor("RollDoorLeft", null, -133.6f, 1, -25.5f, -1), RollDoor("RollDoorRight", null, -133.6f, 1, -24.5f, 1) });
+            Add<Rigidbody>(Box(Obj("RollCrate", x: -132, y: 0.5f, z: -29, tag: "DragObj"), 0.8f, 0.8f, 0.8f));
+
+            // J29 two drawers of a chest, sliding out toward the room (+x).
+            foreach (var (n, z) in new[] { ("Drawer1", -15.4f), ("Drawer2", -14.6f) })
+            {
+                var d = Prop(n, null, -130, 0.8f, z, 0.4f, 0.2f, 0.6f, "Drawer");
+                d.transform.rotation = Quaternion.Euler(0, 90, 0);
+                Add<Drawer>(d, x => { x.xOffset = 0.4f; x.drawerSnd = Clip("drawer"); });
+            }
+
+            // J30 an elevator between floor 1 and floor 2 (7.253 up): the cabin is the trigger that
+            // counts the player and the objects in it; each floor has shaft doors and a call button.
+            var shaft = Obj("ElevatorShaft", x: -135, y: 0, z: 0);
+            var cabin = Prop("Elevator", shaft, 0, 0, 0, 3, 2.5f, 3, trigger: true);
+            cabin.GetComponent<BoxCollider>().center = new Vector3(0, 1.25f, 0);
+            Add<Rigidbody>(Box(Obj("ElevatorCrate", cabin, -0.8f, 0.4f, -0.8f, "DragObj"), 0.6f, 0.6f, 0.6f));
+            Add<Elevator>(cabin, e =>
+            {
+                e.elevatorDoor1 = RollDoor("ElevatorDoor1", cabin, 1.5f, 1, -0.5f, -1);
+                e.elevatorDoor2 = RollDoor("ElevatorDoor2", cabin, 1.5f, 1, 0.5f, 1);
+                e.playerPos = Obj("ElevatorPlayerPos", cabin);
+                e.elevatorBell = Clip("elevatorBell");
+                e.elevatorButtons = new[] { Light("ElevatorButton1", cabin, -1.45f, 1.2f, -0.3f), Light("ElevatorButton2", cabin, -1.45f, 1.2f, 0.3f) };
+                for (int i = 0; i < 2; i++)
+                    Add<ElevatorButton>(e.elevatorButtons[i], b => { b.elevator = cabin; b.floor = i + 1; b.dim = dim; b.bright = bright; });
+                e.callButton1 = CallButton("CallButton1", shaft, 0, cabin, 1);
+                e.callButton12 = CallButton("CallButton2", shaft, 7.253f, cabin, 2);
+            });
+
+            // J31 the two-stop elevator: floor 1 at the shaft's origin, floor 10 at 1.55254 up.
+            var shaft2 = Obj("BaseElevatorShaft", x: -135, y: 0, z: 15);
+            var cabin2 = Obj("BaseElevator", shaft2);
+            Add<BaseElevator>(cabin2, e =>
+            {
+                e.elevatorDoor1 = RollDoor("BaseElevatorDoor1", cabin2, 1.5f, 1, -0.5f, -1);
+                e.elevatorDoor2 = RollDoor("BaseElevatorDoor2", cabin2, 1.5f, 1, 0.5f, 1);
+                e.elevatorButtons = new[] { Light("BaseButton1", cabin2, -1.45f, 1.2f, -0.3f), Light("BaseButton10", cabin2, -1.45f, 1.2f, 0.3f) };
+                for (int i = 0; i < 2; i++)
+                    Add<ElevatorButton>(e.elevatorButtons[i], b => { b.elevator = cabin2; b.floor = i == 0 ? 1 : 10; b.dim = dim; b.bright = bright; });
+                e.callButton1 = CallButton("BaseCallButton1", shaft2, 0, cabin2, 1);
+                e.callButton2 = CallButton("BaseCallButton10", shaft2, 1.55254f, cabin2, 10);
+            });
+
+            // J32 the microwave: door, four buttons in a column, the time text; a burger inside
+            // (the scene's list) and a pizza beside it, each with its Cold/Warm label.
+            var mw = Add<AudioSource>(Obj("Microwave", x: -130.3f, y: 1, z: 30)).gameObject;
+            var mwDoor = Door("MicrowaveDoor", 29.9f);
+            mwDoor.transform.localPosition = new Vector3(-130, 0.75f, 29.9f);
+            mwDoor.GetComponent<BoxCollider>().size = new Vector3(0.05f, 0.4f, 0.5f);
+            mwDoor.GetComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
+            var microwave = Add<Microwave>(mw, m =>
+            {
+                m.door = mwDoor;
+                m.mwText = Add<Text>(Obj("MWText", mw));
+                m.beep = Clip("beep"); m.noise = Clip("noise"); m.finish = Clip("finish");
+            });
+            var buttons = new[] { "MWLeft", "MWRight", "MWPlay", "MWStop" };
+            for (int i = 0; i < 4; i++)
+            {
+                var b = Box(Obj(buttons[i], x: -130, y: 1.25f - 0.15f * i, z: 30.4f, tag: buttons[i]), 0.1f, 0.1f, 0.1f);
+                if (i == 0) Add<MWLeft>(b, x => x.microwave = microwave);
+                if (i == 1) Add<MWRight>(b, x => x.microwave = microwave);
+                if (i == 2) Add<MWPlay>(b, x => x.microwave = microwave);
+                if (i == 3) Add<MWStop>(b, x => x.microwave = microwave);
+            }
+            foreach (var (n, x) in new[] { ("Burger", -130.3f), ("Pizza", -130.3f) })
+            {
+                var food = Obj(n, x: x, y: n == "Burger" ? 1 : 0.8f, z: n == "Burger" ? 30 : 31);
+                Add<Food>(food, f => { f.textObj = Add<Text>(Obj(n + "Text", food), t => t.text = "Cold").gameObject; f.eating = Clip("eating"); });
+                if (n == "Burger") microwave.trigObjects.Add(food);
+            }
+
+            // J33 the bath with its water (which the tap raises) and the seat's camera position, and
+            // the tap at its foot; the seat looks down the bath (+z).
+            var bath = Box(Obj("Bath", x: -131, y: 0.3f, z: 42), 0.8f, 0.6f, 1.8f);
+            var water = Obj("BathWater", bath);
+            Add<Bath>(bath, b => b.cameraPos = Obj("BathCameraPos", bath, 0, 0.5f, -0.6f).transform);
+            var tap = Prop("WaterTap", null, -130.5f, 0.9f, 43.2f, 0.1f, 0.1f, 0.1f, "WaterTap");
+            Add<WaterTap>(tap, t => { t.waterJet = Obj("WaterJet", tap); t.bathWater = water; t.waterTap = Clip("waterTap"); t.isBath = true; });
+            bath.GetComponent<Bath>().waterTap = tap;
+
+            // J34 the bowling terminal, its lane behind it (-x) with three pins and the ball.
+            Add<Bowling>(Box(Obj("Terminal", x: -130, y: 1, z: 60, tag: "Terminal"), 0.3f, 0.4f, 0.3f), b =>
+            {
+                b.pins = new GameObject[3];
+                for (int i = 0; i < 3; i++) b.pins[i] = Add<Rigidbody>(Box(Obj("Pin" + (i + 1), x: -150 - (i == 1 ? 0.4f : 0), y: 0.2f, z: 61 + 0.3f * i), 0.1f, 0.4f, 0.1f)).gameObject;
+                b.ball = Add<Rigidbody>(Box(Obj("BowlingBall", x: -134, y: 0.15f, z: 61.3f), 0.3f, 0.3f, 0.3f)).gameObject;
+            });
+
+            // J35 a wall clock with its second hand, and two wind towers' rotors.
+            Add<Clock>(Obj("Clock", x: -130, y: 2, z: 75), c => c.seconds = Obj("SecondHand", c.gameObject).transform);
+            Add<WindTower>(Obj("WindRotor1", Obj("WindTower1", x: -160, y: 0, z: 85), 0, 12, 0));
+            Add<WindTower>(Obj("WindRotor2", Obj("WindTower2", x: -175, y: 0, z: 85), 0, 12, 0));
+
+            // the update order of the project settings: the bath takes its E before the camera's
+            // Toggler does, so that the E that seats the player does not also get them out.
+            Engine.executionOrder[typeof(Bath)] = -1;
+        }
+
+        /// <summary>A call button beside the shaft at a floor's height, with that floor's two shaft doors.</summary>
+        static GameObject CallButton(string name, GameObject shaft, float y, GameObject cabin, int floor)
+        {
+            var b = Light(name, shaft, 1.6f, y + 1.2f, 2);
+            Add<ElevatorCallButton>(b, c =>
+            {
+                c.elevator = cabin; c.floor = floor; c.dim = dim; c.bright = bright;
+                c.door1 = RollDoor(name + "Door1", shaft, 1.7f, y + 1, -0.5f, -1);
+                c.door2 = RollDoor(name + "Door2", shaft, 1.7f, y + 1, 0.5f, 1);
+            });
+            return b;
+        }
+    }
+}

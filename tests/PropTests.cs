@@ -1,0 +1,272 @@
+// J27-J35: doors, roll doors, drawers, elevators, microwave and food, tap and bath, bowling, clock and wind towers.
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PropTests : GameTest
+{
+    /// <summary>Walks up to a prop, aims at it and presses E.</summary>
+    string Use(string name) => Run("goto " + name, "look " + name, "press E");
+    static float Turned(string name) => Quaternion.Angle(Obj(name).transform.localRotation, Quaternion.identity);
+    static Vector3 At(string name) => Obj(name).transform.position;
+    static string Material(string name) => Get<Renderer>(name).material.name;
+    static string Text(string name) => Get<Text>(name).text;
+
+    [Fact]
+    public void J27_DoorOpensAndClosesWithItsSoundsAndTurnsItsHandles()
+    {
+        Start();
+        Assert.Contains("FrontDoor: doorOpen", Use("FrontDoor"));
+        Run("wait 1");
+        Assert.InRange(Turned("FrontDoor"), 85, 90);
+        Assert.InRange(Turned("FrontDoorHandle2"), 85, 90);
+        Assert.Contains("FrontDoor: doorClose", Run("press E", "wait 2"));
+        Assert.InRange(Turned("FrontDoor"), 0, 1);
+        Assert.InRange(Turned("FrontDoorHandle"), 0, 1);
+    }
+
+    [Fact]
+    public void J27_LockedDoorsSoundClosedOrKnockOnceInThreeSecondsAndCarDoorsCloseFast()
+    {
+        Start();
+        Assert.Contains("LockedDoor: doorClosed", Use("LockedDoor"));
+        Assert.Contains("LockedDoor: doorOpen", Run("click LockedDoor UnlockDoor", "press E"));
+        Run("wait 1", "click LockedDoor LockDoor", "wait 2");
+        Assert.InRange(Turned("LockedDoor"), 0, 1);
+        Assert.Contains("LockedDoor: doorClosed", Run("press E"));
+
+        Assert.Single(Regex.Matches(Use("NeighbourDoor") + Run("press E", "wait 2.5", "press E"), "doorKnock"));
+        Assert.Contains("NeighbourDoor: doorKnock", Run("wait 0.5", "press E"));
+        Assert.InRange(Turned("NeighbourDoor"), 0, 0);
+
+        Run("click OldCarDoor DoorState", "click FrontDoor DoorState", "wait 1", "click OldCarDoor CloseDoor", "click FrontDoor CloseDoor", "wait 0.3");
+        Assert.InRange(Turned("OldCarDoor"), 0, 1);
+        Assert.InRange(Turned("FrontDoor"), 10, 90);
+    }
+
+    [Fact]
+    public void J28_RollDoorsOpenWhileThePlayerIsInTheTriggerAndCloseWhenTheyLeave()
+    {
+        Start();
+        Run("goto RollDoorTrigger", "wait 1.2");
+        Assert.Equal(-26.5f, At("RollDoorLeft").z, 3);
+        Assert.Equal(-23.5f, At("RollDoorRight").z, 3);
+        Run("goto FrontDoor", "wait 1.2");
+        Assert.Equal(-25.5f, At("RollDoorLeft").z, 3);
+        Assert.Equal(-24.5f, At("RollDoorRight").z, 3);
+    }
+
+    [Fact]
+    public void J28_ARigidbodyStillInsideKeepsThemOpenUntilItLeavesToo()
+    {
+        Start();
+        Get<Rigidbody>("RollCrate").velocity = new Vector3(0, 0, 2);
+        Run("goto RollDoorTrigger", "wait 1.5", "goto FrontDoor", "wait 0.5");
+        Assert.Equal(new[] { Obj("RollCrate") }, Get<RollDoorTrigger>("RollDoorTrigger").trigObjects);
+        Assert.Equal(-26.5f, At("RollDoorLeft").z, 3);
+        Run("wait 2.5");
+        Assert.Empty(Get<RollDoorTrigger>("RollDoorTrigger").trigObjects);
+        Assert.Equal(-25.5f, At("RollDoorLeft").z, 3);
+    }
+
+    [Fact]
+    public void J29_DrawerSlidesOpenAndShutWithItsSound()
+    {
+        Start();
+        Assert.Contains("Drawer2: drawer", Use("Drawer2"));
+        Run("wait 0.5");
+        Assert.Equal(-129.6f, At("Drawer2").x, 3);
+        Assert.Equal(-130f, At("Drawer1").x, 3);
+        Assert.Contains("Drawer2: drawer", Run("look Drawer2", "press E", "wait 0.5"));
+        Assert.Equal(-130f, At("Drawer2").x, 3);
+    }
+
+    [Fact]
+    public void J30_ElevatorCarriesThePlayerAndTheCrateUpAndOpensItsDoors()
+    {
+        Start();
+        Use("CallButton1");
+        Assert.Equal("bright", Material("CallButton1"));
+        Run("wait 9.2");
+        Assert.Equal("dim", Material("CallButton1"));
+        Assert.Equal(-1.5f, At("CallButton1Door1").z, 3);
+        Use("ElevatorButton2");
+        Assert.Equal("bright", Material("ElevatorButton2"));
+        Run("wait 3.5");
+        Assert.Equal(-0.5f, At("ElevatorDoor1").z, 3);
+        Assert.Equal(0f, At("Elevator").y);
+        Assert.Contains("Elevator: elevatorBell", Run("wait 7"));
+        Assert.Equal(7.253f, At("Elevator").y, 3);
+        Assert.Equal(7.253f, At("Player").y, 3);
+        Assert.Equal(7.653f, At("ElevatorCrate").y, 3);
+        Assert.Equal("dim", Material("ElevatorButton2"));
+        Assert.Equal(2, Get<Elevator>("Elevator").currFloor);
+        Run("wait 1");
+        Assert.Equal(-1.5f, At("ElevatorDoor1").z, 3);
+        Assert.Equal(-1.5f, At("CallButton2Door1").z, 3);
+        Run("wait 7");
+        Assert.Equal(-0.5f, At("CallButton2Door1").z, 3);
+    }
+
+    [Fact]
+    public void J30_AButtonWhileItRunsIsIgnoredAndAPlayerOutsideStaysBehind()
+    {
+        Start();
+        Use("ElevatorButton2");
+        Run("goto Terminal");
+        Use("CallButton1");
+        Run("wait 10.5");
+        Assert.Equal(7.253f, At("Elevator").y, 3);
+        Assert.Equal(7.653f, At("ElevatorCrate").y, 3);
+        Assert.Equal(0f, At("Player").y);
+        Use("CallButton1");
+        Run("wait 10.5");
+        Assert.Equal(0f, At("Elevator").y);
+        Assert.Equal(0.4f, At("ElevatorCrate").y, 3);
+    }
+
+    [Fact]
+    public void J31_TwoStopElevatorTakesThePlayerFromFloor1To10()
+    {
+        Start();
+        Use("BaseCallButton1");
+        Run("wait 2.2");
+        Assert.Equal(-1.5f, At("BaseCallButton1Door1").z - 15, 3);
+        Assert.Equal("dim", Material("BaseCallButton1"));
+        Assert.Null(Obj("Player").transform.parent);
+        Use("BaseButton10");
+        Assert.Equal(Obj("BaseElevator").transform, Obj("Player").transform.parent);
+        Run("wait 1.5");
+        Assert.Equal(-0.5f, At("BaseCallButton1Door1").z - 15, 3);
+        Run("wait 15");
+        Assert.InRange(At("Player").y, 0.7f, 0.8f);
+        Run("wait 17.5");
+        Assert.Equal(1.55254f, At("BaseElevator").y, 4);
+        Assert.Equal(1.55254f, At("Player").y, 4);
+        Assert.Null(Obj("Player").transform.parent);
+        Assert.Equal("dim", Material("BaseButton10"));
+        Assert.Equal(-1.5f, At("BaseCallButton10Door1").z - 15, 3);
+        Assert.Equal(-1.5f, At("BaseElevatorDoor1").z - 15, 3);
+    }
+
+    [Fact]
+    public void J32_MicrowaveWarmsTheFoodInsideWithTheDoorLockedThenBeepsAndUnlocks()
+    {
+        Start();
+        Use("MWRight");
+        Run("click Microwave ObjAdd Pizza", "click Burger Eat");
+        Assert.NotNull(Obj("Burger"));
+        string screen = Use("MWPlay");
+        Assert.Contains("Microwave: noise", screen);
+        Assert.True(Get<Door>("MicrowaveDoor").isClosed);
+        Assert.Contains("MicrowaveDoor: doorClosed", Use("MicrowaveDoor"));
+        Assert.Contains("text MWText: \"0:06\"", Run("wait 3"));
+        Assert.Equal("Cold", Text("BurgerText"));
+        Run("wait 3");
+        Assert.Equal("Warm", Text("BurgerText"));
+        Assert.Equal("Warm", Text("PizzaText"));
+        Assert.Contains("Microwave: finish", Run("wait 4.5"));
+        Assert.False(Get<Door>("MicrowaveDoor").isClosed);
+        Assert.Contains("Scripts: eating", Run("click Burger Eat"));
+        Assert.Null(Obj("Burger"));
+        Assert.Contains("MicrowaveDoor: doorOpen", Run("press E"));
+    }
+
+    [Fact]
+    public void J32_TimeStepsStopAtTheirEndsAndStopOpenDoorColdFoodAndRemovedFoodDoNothing()
+    {
+        Start();
+        Use("MWLeft");
+        Assert.Equal("0:00", Text("MWText"));
+        for (int i = 0; i < 32; i++) Use("MWRight");
+        Assert.Equal("5:00", Text("MWText"));
+        Run("click Microwave MWStop");
+        for (int i = 0; i < 7; i++) Use("MWRight");
+        Assert.Equal("1:10", Text("MWText"));
+        Use("MWLeft");
+        Assert.Equal("1:00", Text("MWText"));
+        Run("press E");
+        Assert.Equal("0:50", Text("MWText"));
+
+        Run("click Microwave ObjAdd Pizza", "click Microwave ObjRemove Pizza");
+        Assert.DoesNotContain("Microwave:", Use("MicrowaveDoor") + Use("MWPlay") + Run("wait 6"));
+        Run("click MicrowaveDoor CloseDoor", "wait 1", "click Microwave MWPlay", "wait 6", "click Microwave MWStop");
+        Assert.False(Get<Door>("MicrowaveDoor").isClosed);
+        Assert.Equal("0:43", Text("MWText"));
+        Assert.Equal("Warm", Text("BurgerText"));
+        Assert.Equal("Cold", Text("PizzaText"));
+        Assert.DoesNotContain("eating", Run("click Pizza Eat"));
+        Assert.NotNull(Obj("Pizza"));
+        Run("wait 2", "click Microwave MWStop");
+        Assert.Equal("0:00", Text("MWText"));
+    }
+
+    [Fact]
+    public void J33_TapFillsTheBathAndOnlyThenTheBathSeatsThePlayerUntilE()
+    {
+        Start();
+        Use("Bath");
+        Assert.Equal(Obj("Player").transform, Obj("MainCamera").transform.parent);
+        string screen = Use("WaterTap");
+        Assert.Contains("WaterTap: waterTap", screen);
+        Assert.True(Obj("WaterJet").active);
+        Run("wait 33");
+        Assert.InRange(Obj("BathWater").transform.localPosition.y, 0.32f, 0.33f);
+        Use("Bath");
+        Assert.Null(Obj("MainCamera").transform.parent);
+        Assert.Equal(At("BathCameraPos"), At("MainCamera"));
+        Assert.False(Get<CharacterController>("Player").enabled);
+        Run("wait 0.5", "press E");
+        Assert.Equal(Obj("Player").transform, Obj("MainCamera").transform.parent);
+        Assert.True(Get<CharacterController>("Player").enabled);
+    }
+
+    [Fact]
+    public void J33_TapOffStopsTheJetAndDrainsAndTheBathRefusesAgain()
+    {
+        Start();
+        Use("WaterTap");
+        Run("wait 33");
+        Use("WaterTap");
+        Assert.False(Obj("WaterJet").active);
+        Assert.False(Get<AudioSource>("WaterTap").isPlaying);
+        Run("wait 1.5");
+        Assert.InRange(Obj("BathWater").transform.localPosition.y, 0.3f, 0.31f);
+        Use("Bath");
+        Assert.Equal(Obj("Player").transform, Obj("MainCamera").transform.parent);
+    }
+
+    [Fact]
+    public void J34_TerminalPutsThePinsAndTheBallBackAtRest()
+    {
+        Start();
+        Vector3 pin = At("Pin2"), ball = At("BowlingBall");
+        foreach (var n in new[] { "Pin2", "BowlingBall" })
+        {
+            Get<Rigidbody>(n).velocity = new Vector3(-3, 0, 1);
+            Get<Rigidbody>(n).angularVelocity = new Vector3(0, 0, 2);
+        }
+        Run("wait 1");
+        Assert.NotEqual(pin, At("Pin2"));
+        Use("Terminal");
+        Assert.Equal(pin, At("Pin2"));
+        Assert.Equal(ball, At("BowlingBall"));
+        Assert.Equal(Quaternion.identity, Obj("Pin2").transform.rotation);
+        Assert.Equal(Vector3.zero, Get<Rigidbody>("Pin2").velocity);
+        Assert.Equal(Vector3.zero, Get<Rigidbody>("BowlingBall").angularVelocity);
+    }
+
+    [Fact]
+    public void J35_ClockStepsSixDegreesASecondAndWindTowersTurn()
+    {
+        Start();
+        Run("goto Clock", "wait 0.9");
+        Assert.Equal(0f, Obj("SecondHand").transform.localEulerAngles.z);
+        Run("wait 2.2");
+        Assert.Equal(18f, Obj("SecondHand").transform.localEulerAngles.z, 3);
+        Assert.Equal(90f, Obj("SecondHand").transform.localEulerAngles.y, 3);
+        Assert.InRange(Obj("WindRotor1").transform.localEulerAngles.z, 30, 32);
+        Assert.InRange(Obj("WindRotor2").transform.localEulerAngles.z, 30, 32);
+    }
+}
