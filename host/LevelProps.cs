@@ -8,38 +8,51 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static GameObject Prop(string name, GameObject parent, float x, float y, float z, float sx, float sy, float sz, string tag = null, bool trigger = false)
-        {
-            var g = Box(Obj(name, parent, x, y, z, tag), sx, sy, sz, trigger);
-            Add<AudioSource>(g);
-            return g;
-        }
-
-        static GameObject Door(string name, float z, string tag = "Door", bool closed = false, bool knocking = false)
-        {
-            var d = Prop(name, null, -130, 0, z, 0.1f, 2, 1, tag);
-            d.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
-            Add<Door>(d, x =>
-            {
-                x.openYAngle = tag == "Door" ? 90 : 60;
-                x.doorOpen = Clips("doorOpen", 2); x.doorClose = Clips("doorClose", 2); x.doorCreak = Clips("doorCreak", 1);
-                x.doorClosed = Clip("doorClosed"); x.doorKnock = Clip("doorKnock");
-                x.isClosed = closed; x.isKnocking = knocking;
-                if (tag == "Door") { x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f); }
-            });
-            return d;
-        }
-
-        static GameObject RollDoor(string name, GameObject parent, float x, float y, float z, float zOffset) =>
-            Add<RollDoor>(Obj(name, parent, x, y, z), r => { r.zOffset = zOffset; r.speed = 1; }).gameObject;
-
-        static GameObject Light(string name, GameObject parent, float x, float y, float z) =>
-            Add<Renderer>(Box(Obj(name, parent, x, y, z), 0.1f, 0.1f, 0.1f), r => r.material = dim).gameObject;
-
-        static readonly Material dim = new Material("dim"), bright = new Material("bright");
-
         static partial void PropJobs()
         {
+            var dim = new Material("dim");
+            var bright = new Material("bright");
+            GameObject Prop(string name, GameObject parent, float x, float y, float z, float sx, float sy, float sz, string tag = null, bool trigger = false)
+            {
+                var g = Box(Obj(name, parent, x, y, z, tag), sx, sy, sz, trigger);
+                Add<AudioSource>(g);
+                return g;
+            }
+
+            GameObject Door(string name, float z, string tag = "Door", bool closed = false, bool knocking = false)
+            {
+                var d = Prop(name, null, -130, 0, z, 0.1f, 2, 1, tag);
+                d.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
+                Add<Door>(d, x =>
+                {
+                    x.openYAngle = tag == "Door" ? 90 : 60;
+                    x.doorOpen = Clips("doorOpen", 2); x.doorClose = Clips("doorClose", 2); x.doorCreak = Clips("doorCreak", 1);
+                    x.doorClosed = Clip("doorClosed"); x.doorKnock = Clip("doorKnock");
+                    x.isClosed = closed; x.isKnocking = knocking;
+                    if (tag == "Door") { x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f); }
+                });
+                return d;
+            }
+
+            GameObject RollDoor(string name, GameObject parent, float x, float y, float z, float zOffset) =>
+                Add<RollDoor>(Obj(name, parent, x, y, z), r => { r.zOffset = zOffset; r.speed = 1; }).gameObject;
+
+            GameObject Light(string name, GameObject parent, float x, float y, float z) =>
+                Add<Renderer>(Box(Obj(name, parent, x, y, z), 0.1f, 0.1f, 0.1f), r => r.material = dim).gameObject;
+
+            // A call button beside the shaft at a floor's height, with that floor's two shaft doors.
+            GameObject CallButton(string name, GameObject shaft, float y, GameObject cabin, int floor)
+            {
+                var b = Light(name, shaft, 1.6f, y + 1.2f, 2);
+                Add<ElevatorCallButton>(b, c =>
+                {
+                    c.elevator = cabin; c.floor = floor; c.dim = dim; c.bright = bright;
+                    c.door1 = RollDoor(name + "Door1", shaft, 1.7f, y + 1, -0.5f, -1);
+                    c.door2 = RollDoor(name + "Door2", shaft, 1.7f, y + 1, 0.5f, 1);
+                });
+                return b;
+            }
+
             // J27 doors: a plain one with handles, a neighbour's that knocks, a locked one, a car door.
             Door("FrontDoor", -40);
             Door("NeighbourDoor", -37, closed: true, knocking: true);
@@ -146,19 +159,6 @@ namespace Host
             // the update order of the project settings: the bath takes its E before the camera's
             // Toggler does, so that the E that seats the player does not also get them out.
             Engine.executionOrder[typeof(Bath)] = -1;
-        }
-
-        /// <summary>A call button beside the shaft at a floor's height, with that floor's two shaft doors.</summary>
-        static GameObject CallButton(string name, GameObject shaft, float y, GameObject cabin, int floor)
-        {
-            var b = Light(name, shaft, 1.6f, y + 1.2f, 2);
-            Add<ElevatorCallButton>(b, c =>
-            {
-                c.elevator = cabin; c.floor = floor; c.dim = dim; c.bright = bright;
-                c.door1 = RollDoor(name + "Door1", shaft, 1.7f, y + 1, -0.5f, -1);
-                c.door2 = RollDoor(name + "Door2", shaft, 1.7f, y + 1, 0.5f, 1);
-            });
-            return b;
         }
     }
 }
