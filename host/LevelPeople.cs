@@ -22,7 +22,7 @@ namespace Host
             moneyPrefab = Prefab("Money");
             moneyPrefab.tag = "Money";
             Box(moneyPrefab, 0.3f, 0.1f, 0.3f);
-            Add<Rigidbody>(moneyPrefab, r => r.isKinematic = true);
+            Add<Rigidbody>(moneyPrefab, r => r.isKinematic = true); // no gravity here: it stays where it is dropped
             Add<Money>(moneyPrefab);
 
             var civilian = Engine.Prefab(Person("Civilian", 0, 0, 1));
@@ -103,6 +103,7 @@ namespace Host
             Add<NavMeshAgent>(p);
             Add<RagdollHelper>(p);
             Add<AudioSource>(p);
+            // The body's trigger: what E aims at, and what a car (tag Car) drives into.
             Add<BoxCollider>(p, b => { b.size = new Vector3(0.4f, 1.8f, 0.4f); b.center = new Vector3(0, 0.9f, 0); b.isTrigger = true; });
             var body = Obj("Body", p);
             Rigidbody spine = null;
