@@ -15,9 +15,6 @@ namespace Host
         {
             // The first-person controller's capsule stands on the ground (feet at the position).
             player.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            // The fists hit on the slap clip's event, unless the combat part set it already.
-            var slap = hands["hands"].GetComponent<Animator>();
-            if (!slap.events.ContainsKey("isSlap")) slap.events["isSlap"] = new[] { "PlaySlap" };
 
             moneyPrefab = Prefab("Money");
             moneyPrefab.tag = "Money";

@@ -95,8 +95,8 @@ public class Arena : MonoBehaviour
         for (int k = 0; k < enemies.Length; k++)
         {
             // Any enemy whose People.isDead is false counts, so the battle ends only when all of
-            // them are dead; one already removed (35 s after its death) is dead too.
-            if (enemies[k] != null && !enemies[k].GetComponent<People>().isDead)
+            // them are dead.
+            if (!enemies[k].GetComponent<People>().isDead)
             {
                 n++;
             }

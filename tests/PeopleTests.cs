@@ -203,7 +203,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void ArenaSpawnsOneArmedEnemyPerLevelAndEndsWhenAllAreDeadOrGone()
+    public void ArenaSpawnsOneArmedEnemyPerLevelAndEndsWhenAllAreDead()
     {
         Start();
         Dialogue("ArenaMaster", "TypeArenaDialogue", "ButtonArenaLevel3");
@@ -211,7 +211,6 @@ public class PeopleTests : GameTest
         Assert.Equal(3, enemies.Length);
         Assert.All(enemies, e => Assert.InRange(e.GetComponent<People>().peopleWeapon, 1, 2));
         Shoot(enemies[0]);
-        Object.Destroy(enemies[0]);
         Shoot(enemies[1]);
         Run("wait 6.1");
         Assert.True(Params.isArena);

@@ -487,7 +487,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t != typeof(Behaviour)) continue;
-                    if (f.Name == "started" || f.Name == "children" || f.Name == "parentT") continue;
+                    if (f.IsInitOnly || f.Name == "started" || f.Name == "children" || f.Name == "parentT") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }
