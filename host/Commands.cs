@@ -43,10 +43,12 @@ namespace Host
                 {
                     case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, Inv, out float s):
                         Frames(s); return "";
-                    case "press" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
-                        Input.SetKey(k, true); Engine.Frame(); Input.SetKey(k, false); Engine.Frame(); return "";
-                    case "hold" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode k) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
-                        Input.SetKey(k, true); Frames(s); Input.SetKey(k, false); Engine.Frame(); return "";
+                    case "press" when w.Length == 2 && w[1].Split('+').All(x => Enum.TryParse(x, out KeyCode _)):
+                        foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), true);
+                        Engine.Frame(); foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), false); Engine.Frame(); return "";
+                    case "hold" when w.Length == 3 && w[1].Split('+').All(x => Enum.TryParse(x, out KeyCode _)) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
+                        foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), true);
+                        Frames(s); foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), false); Engine.Frame(); return "";
                     case "scroll" when w.Length == 2 && int.TryParse(w[1], out int n):
                         for (int i = 0; i < Math.Abs(n); i++) { Input.scroll = Math.Sign(n) * 0.1f; Engine.Frame(); }
                         return "";
@@ -117,6 +119,7 @@ namespace Host
                     Type p = m.GetParameters()[0].ParameterType;
                     if (p == typeof(GameObject)) { var o = Find(arg); if (o == null) return NoSuch(arg); args = new object[] { o }; }
                     else if (p.IsEnum) args = new[] { Enum.Parse(p, arg) };
+                    else if (p == typeof(Vector3)) { var v = arg.Split(',').Select(x => float.Parse(x, Inv)).ToArray(); args = new object[] { new Vector3(v[0], v[1], v[2]) }; }
                     else args = new[] { Convert.ChangeType(arg, p, Inv) };
                 }
                 object r = Engine.Invoke(b, m, args);

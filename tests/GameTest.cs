@@ -21,7 +21,7 @@ public abstract class GameTest : IDisposable
         Directory.SetCurrentDirectory(folder);
         Application.persistentDataPath = folder;
         Engine.Reset();
-        typeof(Global).TypeInitializer.Invoke(null, null);
+        Global.lastLevel = Global.levelToLoad = ""; Global.playerMoney = 99999; Global.weaps = new(); Global.cardKeys = new();
         Global.isPassed = false;
         typeof(WireBuilder.WireManager).TypeInitializer.Invoke(null, null);
         UnityEngine.Random.InitState(1);

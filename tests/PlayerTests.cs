@@ -1,0 +1,308 @@
+// J6-J9, J17, J23-J26: walk and look, interact, damage and death, money, drag, collect and save,
+// keycards, level change, old ship door.
+using System.IO;
+using System.Linq;
+using StarterAssets;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PlayerTests : GameTest
+{
+    static PlayerParams Params => Scripts.GetComponent<PlayerParams>();
+    static Save Saved => Scripts.GetComponent<Save>();
+    string Use(string name) => Run("goto " + name, "look " + name, "wait 0.05", "press E");
+    static void Keys(bool down, params KeyCode[] keys) { foreach (var k in keys) Input.SetKey(k, down); }
+
+    [Fact]
+    public void J6_WalkRunLookAndPush()
+    {
+        Start();
+        Run("goto PushCrate");
+        Vector3 start = Obj("Player").transform.position, hands = Obj("handsRevolver").transform.localPosition;
+        Run("scroll 2");
+        Keys(true, KeyCode.W);
+        Run("wait 0.2");
+        Assert.True(Obj("VCamWalk").active);
+        Assert.NotEqual(hands, Obj("handsRevolver").transform.localPosition);
+        Keys(true, KeyCode.LeftShift);
+        Run("wait 0.1");
+        Assert.True(Obj("VCamRun").active);
+        Assert.False(Obj("VCamWalk").active);
+        Keys(false, KeyCode.W, KeyCode.LeftShift);
+        Run("wait 0.5");
+        Assert.False(Obj("VCamRun").active);
+        Assert.True(Obj("VCamIdle").active);
+        Assert.True(hands == Obj("handsRevolver").transform.localPosition);
+        Assert.NotEqual(Vector3.zero, Get<Rigidbody>("PushCrate").velocity);
+
+        Assert.Equal(2, Run("hold W 1").Split("MainCamera: step").Length - 1);
+        Assert.Equal(4, Run("hold W+LeftShift 1").Split("MainCamera: step").Length - 1);
+        Assert.InRange(Vector3.Distance(start, Obj("Player").transform.position), 11.3f, 11.5f);
+
+        float yaw = Obj("Player").transform.eulerAngles.y;
+        Run("mouse 150 -150");
+        Assert.Equal((yaw + 10) % 360, Obj("Player").transform.eulerAngles.y, 2);
+        Assert.Equal(10f, Obj("MainCamera").transform.localEulerAngles.x, 2);
+        Run("press Escape");
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Run("press Mouse0");
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+    }
+
+    [Fact]
+    public void J6_NoPushWithCanPushOffAndNoTurnWhileCursorFree()
+    {
+        Start();
+        Get<BasicRigidBodyPush>("Player").canPush = false;
+        Run("goto PushCrate", "hold W 0.5");
+        Assert.Equal(Vector3.zero, Get<Rigidbody>("PushCrate").velocity);
+        Run("press Escape", "click Scripts BackToGame");
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Run("press Escape");
+        float yaw = Obj("Player").transform.eulerAngles.y;
+        Run("mouse 300 0");
+        Assert.Equal(yaw, Obj("Player").transform.eulerAngles.y);
+    }
+
+    [Theory]
+    [InlineData("Money1", "Scripts: coins")]
+    [InlineData("Flower1", "Flowers collected: 1/100")]
+    [InlineData("RareItem", "Rare collected: 1/20")]
+    [InlineData("KeycardBlue", "Keycards collected: 1/4")]
+    [InlineData("DoorToIsland", "[Loading]")]
+    [InlineData("OldShipDoor", "[SmallTown]")]
+    public void J7_IconForEachKindAndEUsesIt(string name, string after)
+    {
+        Start();
+        Run("goto " + name, "look " + name, "wait 0.05");
+        Assert.True(Obj("InteractIcon").active);
+        Assert.Contains(after, Run("press E"));
+    }
+
+    [Fact]
+    public void J7_NoIconForWallNothingDragObjectOrWhilePaused()
+    {
+        Start();
+        Run("goto PlainWall", "look PlainWall", "wait 0.05");
+        Assert.False(Obj("InteractIcon").active);
+        Run("press E");
+        Assert.Equal(99999f, Params.playerMoney);
+        Run("mouse 0 1200", "wait 0.05");
+        Assert.False(Obj("InteractIcon").active);
+        Run("goto DragBox", "look DragBox", "wait 0.05");
+        Assert.False(Obj("InteractIcon").active);
+        Run("goto Money1", "look Money1", "wait 0.05", "press Escape");
+        Assert.False(Obj("InteractIcon").active);
+    }
+
+    [Fact]
+    public void J8_HitsLowerHealthAndBarThenDeathThrowsCameraAndReloads()
+    {
+        Start();
+        Params.playerHealth = 30;
+        Run("goto PunchTrigger", "hold W 0.1", "click PunchTrigger EnemyDamage 0,0,1");
+        Assert.InRange(Params.playerHealth, 6, 15);
+        Assert.Equal(Params.playerHealth / 100, Get<Image>("HealthLine").fillAmount, 4);
+        Assert.True(Obj("VCamHitShake").active);
+        Run("wait 0.3");
+        Assert.False(Obj("VCamHitShake").active);
+
+        Run("click PunchTrigger EnemyDamage 0,0,1");
+        Assert.True(Params.isDead);
+        Assert.Equal(0f, Get<Image>("HealthLine").fillAmount);
+        Assert.Null(Obj("MainCamera").transform.parent);
+        Assert.False(Get<Rigidbody>("MainCamera").isKinematic);
+        Assert.False(Get<FirstPersonController>("Player").enabled);
+        Assert.True(Obj("VolumeDeath").active);
+        Assert.Contains("Scripts: fall", Run("wait 0.5"));
+        Assert.Contains("[Loading]", Run("wait 2.6"));
+        Assert.Contains("[SmallTown]", Run("wait 1.1"));
+        Assert.Equal(10000f, Params.playerHealth);
+        Assert.Equal(Obj("houseSpawn").transform.position, Obj("Player").transform.position);
+    }
+
+    [Fact]
+    public void J8_BarFullAbove100AndFallSilentWhileAlive()
+    {
+        Start();
+        Run("goto PunchTrigger", "hold W 0.1", "click PunchTrigger EnemyDamage 0,0,1");
+        Assert.InRange(Params.playerHealth, 9976, 9985);
+        Assert.Equal(1f, Get<Image>("HealthLine").fillAmount);
+        Assert.DoesNotContain("fall", Run("click Scripts FallSound"));
+    }
+
+    [Fact]
+    public void J9_MoneyPickupsAddAndPlayCoins()
+    {
+        Start();
+        Assert.Contains("Scripts: coins", Use("Money1"));
+        Use("Money2");
+        Assert.Null(Obj("Money1"));
+        Assert.Null(Obj("Money2"));
+        Assert.InRange(Params.playerMoney, 99999 + 2000, 99999 + 2 * 99999);
+        Assert.Equal(Params.playerMoney + "$", Get<TMPro.TMP_Text>("MoneyText").text);
+    }
+
+    [Theory]
+    [InlineData("DragBox", true, false)]
+    [InlineData("MannequinArm", false, true)]
+    [InlineData("PlainWall", false, false)]
+    public void J17_DragHoldsWithTheJointAndReleaseLetsGo(string name, bool spring, bool hinge)
+    {
+        Start();
+        Run("goto " + name, "look " + name);
+        Keys(true, KeyCode.Mouse0);
+        Run("wait 0.1");
+        Rigidbody body = Get<Rigidbody>(name);
+        Assert.Equal(spring ? body : null, Get<SpringJoint>("DragJoint").connectedBody);
+        Assert.Equal(hinge ? body : null, Get<HingeJoint>("DragJoint").connectedBody);
+        Assert.Equal(!spring && !hinge, body == null || body.isKinematic);
+        Keys(false, KeyCode.Mouse0);
+        Run("wait 0.1");
+        Assert.Null(Get<SpringJoint>("DragJoint").connectedBody);
+        Assert.Null(Get<HingeJoint>("DragJoint").connectedBody);
+    }
+
+    [Fact]
+    public void J23_CollectCountsShowsSavesAndReloadRemoves()
+    {
+        Start();
+        Assert.Contains("Flowers collected: 1/100", Use("Flower2"));
+        Assert.Contains("Rare collected: 1/20", Use("RareItem"));
+        Assert.DoesNotContain("Rare collected", Run("wait 3.1"));
+        Assert.Equal(new[] { "SmallTown_Regular_Obj 1", "SmallTown_Rare_Obj 2" },
+            File.ReadAllLines(Path.Combine(Application.persistentDataPath, "SaveData.sav")));
+
+        Use("DoorToIsland");
+        Run("wait 1.1");
+        Assert.NotNull(Obj("Flower2"));
+        Assert.Equal((1, 1), (Saved.regularAmount, Saved.rareAmount));
+        Use("DoorToSmallTown");
+        Run("wait 1.1");
+        Assert.Null(Obj("Flower2"));
+        Assert.Null(Obj("RareItem"));
+        Assert.NotNull(Obj("Flower1"));
+        Assert.Equal((1, 1), (Saved.regularAmount, Saved.rareAmount));
+        Assert.Equal("Flowers collected: 1/100", Get<TMPro.TMP_Text>("FlowersText").text);
+    }
+
+    [Fact]
+    public void J23_LoadSplitsUnderscoredNamesAndRemovesOnlySameLevelSameType()
+    {
+        File.WriteAllLines(Path.Combine(Application.persistentDataPath, "SaveData.sav"),
+            new[] { "Town_2_Regular_Obj 0", "Town_2_Rare_Obj 1", "Island_Rare_Obj 2", "not a save line" });
+        Start("Town_2");
+        Assert.Null(Obj("Flower1"));
+        Assert.NotNull(Obj("Flower2"));
+        Assert.NotNull(Obj("RareItem"));
+        Assert.Equal((1, 2), (Saved.regularAmount, Saved.rareAmount));
+    }
+
+    [Fact]
+    public void J24_KeycardsAddAndShowCountQAndCAddAllFour()
+    {
+        Start();
+        Use("KeycardBlue");
+        Assert.Contains("Keycards collected: 2/4", Use("KeycardRed"));
+        Assert.Null(Obj("KeycardRed"));
+        Assert.DoesNotContain("Keycards collected", Run("wait 3.1"));
+        Run("press C");
+        Assert.Equal(2, Params.cardKeys.Count);
+        Run("press Q+C");
+        Assert.Equal(new[] { "Blue", "Red", "Blue", "Red", "Green", "Yellow" }, Params.cardKeys);
+    }
+
+    [Fact]
+    public void J25_DoorAndTriggerKeepMoneyWeaponsKeycardsAndSpawnByLevelLeft()
+    {
+        Start();
+        Use("Money1");
+        Use("KeycardBlue");
+        float money = Params.playerMoney;
+        Assert.Contains("[Loading]", Use("DoorToTown_2"));
+        Assert.Contains("[Town_2]", Run("wait 1.1"));
+        Assert.Equal(money, Params.playerMoney);
+        Assert.Equal(new[] { "Blue" }, Params.cardKeys);
+        Assert.Equal(Enumerable.Range(0, 19), Scripts.GetComponent<Weapons>().allWeapons);
+        Assert.Equal(Obj("town2TruckSpawn").transform.position, Obj("Player").transform.position);
+        Assert.Equal("SmallTown", Global.lastLevel);
+
+        Run("goto TriggerToSecretCorridor", "hold W 0.5", "wait 1.1");
+        Assert.Equal("SecretCorridor", Application.loadedLevelName);
+        Assert.Equal(new Vector3(0, 0, -5), Obj("Player").transform.position);
+        Assert.Equal(money, Params.playerMoney);
+    }
+
+    [Theory]
+    [InlineData("ShipInterior", "SmallTown", "townToIslandSpawn")]
+    [InlineData("SecretCorridor", "SmallTown", "townToCorridorSpawn")]
+    [InlineData("BigCity", "SmallTown", "townTaxiSpawn")]
+    [InlineData("Town_2", "SmallTown", "townTruckSpawn")]
+    [InlineData("SmallTown", "SecretCorridor", "corridorToTownSpawn")]
+    [InlineData("Forest", "SecretCorridor", "corridorToForestSpawn")]
+    [InlineData("SecretCorridor", "Forest", "forestToCorridorSpawn")]
+    [InlineData("TowerInterior", "Forest", "forestToTowerSpawn")]
+    [InlineData("ShipInterior", "Island", "islandToShipSpawn")]
+    [InlineData("PlaneInterior", "Island", "islandToPlaneSpawn")]
+    [InlineData("Bunker", "Island", "islandToBunkerSpawn")]
+    [InlineData("SmallTown", "BigCity", "bigCityTaxiSpawn")]
+    [InlineData("Laboratory", "BigCity", "bigCityToLabSpawn")]
+    [InlineData("SmallTown", "Town_2", "town2TruckSpawn")]
+    [InlineData("CastleInterior", "Town_2", "town2ToCastleSpawn")]
+    public void J25_SpawnForEachPairOfLevels(string from, string to, string spawn)
+    {
+        Start(from);
+        Use("DoorTo" + to);
+        Run("wait 1.1");
+        Assert.Equal(to, Application.loadedLevelName);
+        Assert.Equal(Obj(spawn).transform.position, Obj("Player").transform.position);
+        Assert.Equal(Obj(spawn).transform.rotation, Obj("Player").transform.rotation);
+    }
+
+    [Fact]
+    public void J25_TriggerIgnoresBodiesOtherThanThePlayer()
+    {
+        Start();
+        Obj("PushCrate").transform.position = Obj("TriggerToForest").transform.position;
+        Get<Rigidbody>("PushCrate").velocity = Vector3.forward;
+        Assert.Contains("[SmallTown]", Run("wait 0.5"));
+    }
+
+    [Fact]
+    public void J26_OldShipDoorLockedThenTheOldKeyUnlocksItAndETravels()
+    {
+        Start();
+        Assert.Contains("[SmallTown]", Use("OldShipDoor"));
+        Run("scroll 8");
+        Assert.True(Obj("handsOldKey").active);
+        Run("press Mouse0");
+        Assert.Equal("Use", Get<Animator>("handsOldKey").state);
+        Assert.False(Get<OldShipDoor>("OldShipDoor").isLocked);
+        Assert.Contains("[Loading]", Run("press E"));
+        Assert.Contains("[ShipInterior]", Run("wait 1.1"));
+    }
+
+    [Fact]
+    public void J26_TheKeyOnAnotherObjectLeavesTheDoorLocked()
+    {
+        Start();
+        Run("scroll 8", "goto PlainWall", "look PlainWall", "press Mouse0");
+        Assert.True(Get<OldShipDoor>("OldShipDoor").isLocked);
+    }
+
+    [Theory]
+    [InlineData("Island", "", "ShipInterior")]
+    [InlineData("ShipInterior", "SmallTown", "Island")]
+    [InlineData("ShipInterior", "Island", "SmallTown")]
+    [InlineData("ShipInterior", "", "SmallTown")]
+    public void J26_TheDoorsRuleOfLevels(string level, string last, string to)
+    {
+        Global.lastLevel = last;
+        Start(level);
+        Run("click OldShipDoor UnlockDoor");
+        Use("OldShipDoor");
+        Run("wait 1.1");
+        Assert.Equal(to, Application.loadedLevelName);
+    }
+}
