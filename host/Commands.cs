@@ -43,11 +43,10 @@ namespace Host
                 {
                     case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, Inv, out float s):
                         Frames(s); return "";
-                    case "press" when w.Length == 2 && w[1].Split('+').All(x => Enum.TryParse(x, out KeyCode _)):
-                        foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), true);
-                        Engine.Frame(); foreach (var x in w[1].Split('+')) Input.SetKey(Enum.Parse<KeyCode>(x), false); Engine.Frame(); return "";
-                    case "hold" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode k) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
-                        Input.SetKey(k, true); Frames(s); Input.SetKey(k, false); Engine.Frame(); return "";
+                    case "press" when w.Length == 2 && Keys(w[1]) is KeyCode[] keys:
+                        Hold(keys, 0); return "";
+                    case "hold" when w.Length == 3 && Keys(w[1]) is KeyCode[] keys && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
+                        Hold(keys, s); return "";
                     case "scroll" when w.Length == 2 && int.TryParse(w[1], out int n):
                         for (int i = 0; i < Math.Abs(n); i++) { Input.scroll = Math.Sign(n) * 0.1f; Engine.Frame(); }
                         return "";
@@ -63,6 +62,22 @@ namespace Host
             }
             catch (Exception e) { return "error: " + e.GetType().Name + ": " + e.Message + "\n"; }
             return "unknown command: " + line.Trim() + "\n";
+        }
+
+        /// <summary>One key, or keys held together as Q+B; null when a name is no key.</summary>
+        static KeyCode[] Keys(string names)
+        {
+            var keys = names.Split('+').Select(x => Enum.TryParse(x, out KeyCode k) ? k : (KeyCode?)null).ToArray();
+            return keys.All(k => k != null) ? keys.Select(k => k.Value).ToArray() : null;
+        }
+
+        /// <summary>Holds the keys down for a frame, or for S seconds, then lets them go.</summary>
+        static void Hold(KeyCode[] keys, float seconds)
+        {
+            foreach (var k in keys) Input.SetKey(k, true);
+            if (seconds > 0) Frames(seconds); else Engine.Frame();
+            foreach (var k in keys) Input.SetKey(k, false);
+            Engine.Frame();
         }
 
         static string NoSuch(string name) => "no object named " + name + "\n";
@@ -118,6 +133,7 @@ namespace Host
                     Type p = m.GetParameters()[0].ParameterType;
                     if (p == typeof(GameObject)) { var o = Find(arg); if (o == null) return NoSuch(arg); args = new object[] { o }; }
                     else if (p.IsEnum) args = new[] { Enum.Parse(p, arg) };
+                    else if (p == typeof(Vector3)) { var v = arg.Split(',').Select(x => float.Parse(x, Inv)).ToArray(); args = new object[] { new Vector3(v[0], v[1], v[2]) }; }
                     else args = new[] { Convert.ChangeType(arg, p, Inv) };
                 }
                 object r = Engine.Invoke(b, m, args);
