@@ -43,10 +43,10 @@ namespace Host
                 {
                     case "wait" when w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, Inv, out float s):
                         Frames(s); return "";
-                    case "press" when w.Length == 2 && Enum.TryParse(w[1], out KeyCode k):
-                        Input.SetKey(k, true); Engine.Frame(); Input.SetKey(k, false); Engine.Frame(); return "";
-                    case "hold" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode k) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
-                        Input.SetKey(k, true); Frames(s); Input.SetKey(k, false); Engine.Frame(); return "";
+                    case "press" when w.Length == 2 && Keys(w[1], out var k):
+                        Keys(k, true); Engine.Frame(); Keys(k, false); Engine.Frame(); return "";
+                    case "hold" when w.Length == 3 && Keys(w[1], out var k) && float.TryParse(w[2], NumberStyles.Float, Inv, out float s):
+                        Keys(k, true); Frames(s); Keys(k, false); Engine.Frame(); return "";
                     case "scroll" when w.Length == 2 && int.TryParse(w[1], out int n):
                         for (int i = 0; i < Math.Abs(n); i++) { Input.scroll = Math.Sign(n) * 0.1f; Engine.Frame(); }
                         return "";
@@ -63,6 +63,14 @@ namespace Host
             catch (Exception e) { return "error: " + e.GetType().Name + ": " + e.Message + "\n"; }
             return "unknown command: " + line.Trim() + "\n";
         }
+
+        /// <summary>One key, or keys pressed together joined by '+' (Q+C).</summary>
+        static bool Keys(string text, out KeyCode[] keys)
+        {
+            keys = text.Split('+').Select(x => Enum.TryParse(x, out KeyCode k) ? k : KeyCode.None).ToArray();
+            return !keys.Contains(KeyCode.None);
+        }
+        static void Keys(KeyCode[] keys, bool down) { foreach (var k in keys) Input.SetKey(k, down); }
 
         static string NoSuch(string name) => "no object named " + name + "\n";
 

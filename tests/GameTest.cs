@@ -21,9 +21,13 @@ public abstract class GameTest : IDisposable
         Directory.SetCurrentDirectory(folder);
         Application.persistentDataPath = folder;
         Engine.Reset();
-        typeof(Global).TypeInitializer.Invoke(null, null);
+        // Set by hand: invoking a type initializer again does nothing on this runtime.
+        Global.lastLevel = Global.levelToLoad = "";
+        Global.playerMoney = 99999;
+        Global.weaps = new System.Collections.Generic.List<int>();
+        Global.cardKeys = new System.Collections.Generic.List<string>();
         Global.isPassed = false;
-        typeof(WireBuilder.WireManager).TypeInitializer.Invoke(null, null);
+        WireBuilder.WireManager.connectors.Clear();
         UnityEngine.Random.InitState(1);
     }
 

@@ -259,6 +259,14 @@ namespace UnityEngine
             return g;
         }
 
+        /// <summary>Host side: puts an object and its children first in the scene's order, which is the order of their Start and Update calls.</summary>
+        public static void First(GameObject g)
+        {
+            var h = Hierarchy(g).ToList();
+            objects.RemoveAll(h.Contains);
+            objects.InsertRange(0, h);
+        }
+
         /// <summary>Registers a scene under a name; the action builds its objects.</summary>
         public static void Register(string name, Action build) => scenes[name] = build;
 

@@ -135,13 +135,20 @@ namespace UnityEngine
         public static float volume = 1f;
     }
 
-    /// <summary>Records each sound it plays, for the host to print.</summary>
+    /// <summary>Records each sound it plays, for the host to print; a 3D one (spatialBlend above 0) only within maxDistance of the main camera.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool isPlaying;
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) => Engine.sounds.Add(name + ": " + (c == null ? "(none)" : c.name));
-        public void Play() { isPlaying = true; Engine.sounds.Add(name + ": " + (clip == null ? "(none)" : clip.name)); }
+        public float spatialBlend, maxDistance = 500f;
+        void Record(AudioClip c)
+        {
+            var ear = GameObject.FindGameObjectWithTag("MainCamera");
+            if (spatialBlend == 0 || ear == null || Vector3.Distance(ear.transform.position, transform.position) <= maxDistance)
+                Engine.sounds.Add(name + ": " + (c == null ? "(none)" : c.name));
+        }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) => Record(c);
+        public void Play() { isPlaying = true; Record(clip); }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
     }
