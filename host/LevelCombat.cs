@@ -81,17 +81,12 @@ namespace Host
                 });
                 return p;
             }
-            Person("Victim", 25, -45);
+            Person("Victim", 25, -45).GetComponent<People>().isNotToDelete = true;
             Obj("VictimNode", null, 25, 0, -45, "PeopleNode");
 
-            // Targets: a loose crate, a wall, a part of a machine.
+            // Targets: a loose crate, a wall.
             Add<Rigidbody>(Box(Obj("Crate", null, 30, 0.5f, -45)));
             Box(Obj("Wall", null, 34, 1, -45), 1, 2, 0.3f);
-            var machine = Obj("TargetMachine", null, 38, 0, -45);
-            Add<Machine>(machine, m => { m.rotPart = Obj("TargetMachineWheel", machine); m.vCamEnd = Obj("TargetMachineEndCam", machine, active: false); m.camPosEnd = machine.transform; });
-            var part = Box(Obj("TargetPart", machine, 0, 1, 0));
-            Add<AudioSource>(part);
-            Add<MachinePart>(part, p => { p.machine = machine; p.smoke = Obj("TargetPartSmoke", part, active: false); p.whoosh = Clip("whoosh"); });
 
             // Glass: the pane's own renderer, its hidden pieces under a group, each a frozen body.
             void Glass(string name, float x, float z)
@@ -128,7 +123,7 @@ namespace Host
                 Add<Rigidbody>(brick, r => r.isKinematic = true);
             }
             Glass("BlastGlass", 46, -72);
-            Person("Bystander", 40, -77);
+            Person("Bystander", 40, -77).GetComponent<People>().isNotToDelete = true;
             var car = Box(Obj("BlastCar", null, 45, 0.8f, -78, "Car"), 2, 1.5f, 4);
             Add<Rigidbody>(car, r => r.mass = 1000);
             for (int i = 0; i < 3; i++) Add<AudioSource>(car);

@@ -156,9 +156,6 @@ namespace Host
             Add<WindTower>(Obj("WindRotor1", Obj("WindTower1", x: -160, y: 0, z: 85), 0, 12, 0));
             Add<WindTower>(Obj("WindRotor2", Obj("WindTower2", x: -175, y: 0, z: 85), 0, 12, 0));
 
-            // the update order of the project settings: the bath takes its E before the camera's
-            // Toggler does, so that the E that seats the player does not also get them out.
-            Engine.executionOrder[typeof(Bath)] = -1;
         }
     }
 }

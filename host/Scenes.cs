@@ -24,6 +24,10 @@ namespace Host
             Engine.Register("MainMenu", MainMenu);
             Engine.Register("Loading", Loading);
             foreach (var name in Levels) Engine.Register(name, Level);
+            // The project's script execution order: the scripts that take E to get the player out
+            // run before the camera's Toggler, so the E that gets the player in does not also get
+            // them out.
+            foreach (var t in new[] { typeof(Bath), typeof(DoorTrigger), typeof(Heli), typeof(MotorBoat) }) Engine.executionOrder[t] = -1;
         }
 
         // ---- builders, as a scene file would set things ----

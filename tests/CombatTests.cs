@@ -108,8 +108,8 @@ public class CombatTests : GameTest
         Run("look Crate", "press Mouse0", "wait 0.05");
         Assert.NotNull(Obj("HitSparks(Clone)"));
         Assert.True(Get<Rigidbody>("Crate").velocity.magnitude > 30);
-        Run("wait 0.2", "look TargetPart", "hold Mouse0 1");
-        Assert.True(Obj("TargetPartSmoke").active);
+        Run("goto MachinePart1", "look MachinePart1", "hold Mouse0 1");
+        Assert.True(Obj("Smoke1").active);
     }
 
     [Fact]
@@ -158,7 +158,7 @@ public class CombatTests : GameTest
         Assert.Equal(90f, Health("Victim"));
         Assert.Null(Obj("Blood(Clone)"));
         Take(4);
-        screen = Run("press Mouse0");
+        screen = Run("goto Victim", "look Victim", "press Mouse0");
         Assert.Contains("handsKnife: knife", screen);
         Assert.Contains("handsKnife: slap", screen);
         Assert.Equal(60f, Health("Victim"));

@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         Global.lastLevel = Global.levelToLoad = ""; Global.playerMoney = 99999; Global.weaps = new(); Global.cardKeys = new();
         Global.isPassed = false;
-        typeof(WireBuilder.WireManager).TypeInitializer.Invoke(null, null);
+        WireBuilder.WireManager.connectors.Clear();
         UnityEngine.Random.InitState(1);
     }
 

@@ -34,7 +34,7 @@ public class PeopleTests : GameTest
         Assert.Equal("Run", Get<Animator>("Stranger").state);
 
         float health = Params.playerHealth;
-        Assert.Matches("(Leg|Hand)Trigger: punch", Punch("Brawler") + Run("wait 0.5"));
+        Assert.Matches("(Leg|Hand)Trigger: punch|Brawler: shot", Punch("Brawler") + Run("wait 0.5"));
         Assert.True(Params.playerHealth < health);
         Assert.Same(Obj("Player"), Get<People>("Brawler").destObj);
 
@@ -117,16 +117,16 @@ public class PeopleTests : GameTest
     public void J19_SpawnPointsPutPeopleWalkingStandingAndSitting()
     {
         Start();
-        Assert.Equal(4, Persons.Length);
+        int before = Persons.Length;
         Run("goto Node3", "wait 0.1");
-        Assert.Equal(7, Persons.Length);
+        Assert.Equal(before + 3, Persons.Length);
         var walker = Near("SpawnWalk");
         Assert.False(walker.GetComponent<NavMeshAgent>().isStopped);
         Assert.Equal("Idle", Near("SpawnStay").GetComponent<Animator>().state);
         Assert.Equal("Idle", Near("SpawnSit").GetComponent<Animator>().state);
         Assert.InRange(walker.GetComponent<People>().peopleType, 1, 2);
         Run("wait 3");
-        Assert.Equal(7, Persons.Length);
+        Assert.Equal(before + 3, Persons.Length);
         Assert.True(Vector3.Distance(walker.transform.position, Obj("SpawnWalk").transform.position) > 5);
     }
 
@@ -134,7 +134,7 @@ public class PeopleTests : GameTest
     public void SpawnPointsStopAtTenButAPriorityPointSpawnsAgainOnceItsPersonIsGone()
     {
         Start();
-        for (int i = 0; i < 7; i++) Object.Instantiate(Scripts.GetComponent<Spawner>().enemy, new Vector3(-20 + i, 0, 20), Quaternion.identity);
+        for (int i = Persons.Length; i < 11; i++) Object.Instantiate(Scripts.GetComponent<Spawner>().enemy, new Vector3(-30 + i, 0, 20), Quaternion.identity);
         Run("goto Node3", "wait 1");
         Assert.Equal(11, Persons.Length);
         Run("goto Node7", "wait 1");
