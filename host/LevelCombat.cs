@@ -15,10 +15,6 @@ namespace Host
             var bloodJet = Made(Obj("BloodJet"));
             var sparks = Made(Obj("HitSparks"));
             var explosion = Made(Obj("Explosion"));
-            var cash = Box(Obj("Cash", tag: "Money"), 0.3f, 0.1f, 0.2f);
-            Add<Rigidbody>(cash);
-            Add<Money>(cash);
-            Made(cash);
 
             // Thrown toys: a box with a body, its sound and the Ball script; grenades are heavy enough to land near.
             GameObject Toy(string name, bool grenade, float mass, bool keep = false)
@@ -75,7 +71,7 @@ namespace Host
                     q.peopleBody = Obj(name + "Body", p);
                     q.revolver = Obj(name + "Revolver", p);
                     q.m4 = Obj(name + "M4", p);
-                    q.money = cash;
+                    q.money = moneyPrefab;
                     q.screams = Clips("scream", 2);
                     q.policeScreams = Clips("police", 2);
                 });

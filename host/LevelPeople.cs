@@ -9,19 +9,8 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static GameObject moneyPrefab;
-
         static partial void PeopleJobs()
         {
-            // The first-person controller's capsule stands on the ground (feet at the position).
-            player.GetComponent<CharacterController>().center = new Vector3(0, 1, 0);
-
-            moneyPrefab = Prefab("Money");
-            moneyPrefab.tag = "Money";
-            Box(moneyPrefab, 0.3f, 0.1f, 0.3f);
-            Add<Rigidbody>(moneyPrefab, r => r.isKinematic = true); // no gravity here: it stays where it is dropped
-            Add<Money>(moneyPrefab);
-
             var civilian = Engine.Prefab(Person("Civilian", 0, 0, 1));
             var fighter = Engine.Prefab(Person("Fighter", 0, 0, 2));
             var cop = Engine.Prefab(Person("Cop", 0, 0, 3));

@@ -127,7 +127,7 @@ namespace Host
 
         // ---- the level ----
 
-        public static GameObject scripts, player, mainCamera, hud, menuCanvas, dialogueCanvas, carCamera, arena, duelArena, tower, airship;
+        public static GameObject moneyPrefab, scripts, player, mainCamera, hud, menuCanvas, dialogueCanvas, carCamera, arena, duelArena, tower, airship;
         public static readonly Dictionary<string, GameObject> hands = new Dictionary<string, GameObject>();
 
         static void Level()
@@ -137,7 +137,7 @@ namespace Host
             Add<AudioSource>(scripts);
             player = Obj("Player", x: 0, y: 0, z: -5, tag: "Player");
             player.layer = 2;
-            Add<CharacterController>(player);
+            Add<CharacterController>(player, c => c.center = new Vector3(0, 1, 0)); // feet at the position
             Add<StarterAssetsInputs>(player);
             Add<FirstPersonController>(player);
             Add<BasicRigidBodyPush>(player, p => p.pushLayers = ~0);
@@ -267,6 +267,12 @@ namespace Host
             Add<Crosshair>(scripts, c => c.dot = Img("Dot", hud, Icon("dot")));
             Add<Spawner>(scripts);
             Add<BirdsSpawner>(scripts);
+
+            moneyPrefab = Prefab("Money");
+            moneyPrefab.tag = "Money";
+            Box(moneyPrefab, 0.3f, 0.1f, 0.3f);
+            Add<Rigidbody>(moneyPrefab, r => r.isKinematic = true); // no gravity here: it stays where it is dropped
+            Add<Money>(moneyPrefab);
 
             Camera();
             PlayerJobs();
