@@ -27,7 +27,7 @@ namespace Host
 
         public static void Frames(float seconds)
         {
-            for (int i = 0, n = Mathf.Max(1, (int)Math.Round(seconds * 60)); i < n && !Engine.quit; i++) Engine.Frame();
+            for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds * 60)); i < n && !Engine.quit; i++) Engine.Frame();
         }
 
         public static GameObject Find(string name) =>
@@ -71,11 +71,11 @@ namespace Host
             return keys.All(k => k != null) ? keys.Select(k => k.Value).ToArray() : null;
         }
 
-        /// <summary>Holds the keys down for a frame, or for S seconds, then lets them go.</summary>
+        /// <summary>Holds the keys down for S seconds (at least a frame), then lets them go.</summary>
         static void Hold(KeyCode[] keys, float seconds)
         {
             foreach (var k in keys) Input.SetKey(k, true);
-            if (seconds > 0) Frames(seconds); else Engine.Frame();
+            Frames(seconds);
             foreach (var k in keys) Input.SetKey(k, false);
             Engine.Frame();
         }
@@ -89,7 +89,7 @@ namespace Host
             if (player == null) return "no player in this scene\n";
             Vector3 t = target.transform.position, away = player.transform.position - t;
             away.y = 0;
-            if (away.magnitude < 1e-3f) away = Vector3.back;
+            if (away.magnitude < 1e-3f) away = -Vector3.forward;
             player.transform.position = new Vector3(t.x, player.transform.position.y, t.z) + away.normalized * 1.5f;
             player.transform.rotation = Quaternion.LookRotation(-away);
             Engine.Frame();

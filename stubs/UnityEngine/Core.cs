@@ -93,8 +93,7 @@ namespace UnityEngine
         {
             c.gameObject = this;
             components.Add(c);
-            if (c is Behaviour b && inScene && activeInHierarchy && !Engine.building) Engine.Send(b, "Awake");
-            if (c is Behaviour b2 && inScene && activeInHierarchy && !Engine.building) Engine.Send(b2, "OnEnable");
+            if (c is Behaviour b && inScene && activeInHierarchy && !Engine.building) { Engine.Send(b, "Awake"); Engine.Send(b, "OnEnable"); }
         }
 
         public void SendMessage(string method, object arg = null)
@@ -106,7 +105,6 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -136,7 +134,6 @@ namespace UnityEngine
                     Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
         internal bool started;
     }
 
@@ -144,8 +141,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
         public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.Send(this, method));
-        public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Coroutine
@@ -166,7 +161,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object { }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentT;
         internal List<Transform> children = new List<Transform>();
@@ -186,11 +181,8 @@ namespace UnityEngine
                 position = p; rotation = r;
             }
         }
-        public void SetParent(Transform p) => parent = p;
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Vector3 position
@@ -219,8 +211,6 @@ namespace UnityEngine
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Translate(Vector3 d) => position += rotation * d;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void LookAt(Transform t) => rotation = Quaternion.LookRotation(t.position - position);
     }
 
     /// <summary>The frame loop, scene bookkeeping and message sending behind the stand-in.</summary>
@@ -246,7 +236,7 @@ namespace UnityEngine
         {
             objects.Clear(); toDestroy.Clear(); routines.Clear(); sounds.Clear(); log.Clear();
             pendingScene = null; quit = false; building = false; fixedAccumulator = 0;
-            Time.time = Time.fixedTime = 0; Time.timeScale = 1;
+            Time.time = 0; Time.timeScale = 1;
             Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             AudioListener.pause = false; AudioListener.volume = 1;
             Input.Reset(); Physics.Reset();
@@ -283,10 +273,15 @@ namespace UnityEngine
             building = true;
             try { scenes[name](); }
             finally { building = false; }
-            foreach (var g in SceneObjects().ToList())
-                if (g.activeInHierarchy) foreach (var b in g.components.OfType<Behaviour>().ToList()) if (b.enabled) Send(b, "Awake");
-            foreach (var g in SceneObjects().ToList())
-                if (g.activeInHierarchy) foreach (var b in g.components.OfType<Behaviour>().ToList()) if (b.enabled) Send(b, "OnEnable");
+            Wake(SceneObjects());
+        }
+
+        /// <summary>Sends Awake, then OnEnable, to the enabled scripts of the active objects that a build or copy made.</summary>
+        static void Wake(IEnumerable<GameObject> made)
+        {
+            var scripts = made.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled).ToList();
+            foreach (var b in scripts) Send(b, "Awake");
+            foreach (var b in scripts) Send(b, "OnEnable");
         }
 
         /// <summary>The project's script execution order: types listed run before (below 0) or after the rest.</summary>
@@ -313,7 +308,6 @@ namespace UnityEngine
                     Physics.Step(Time.fixedDeltaTime);
                 }
                 finally { Time.inFixed = false; }
-                Time.fixedTime += Time.fixedDeltaTime;
             }
             Time.time += Time.frameDelta;
             foreach (var b in Live()) if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Send(b, "Update");
@@ -449,13 +443,7 @@ namespace UnityEngine
             }
             finally { building = was; }
             root.name = source.name + "(Clone)";
-            if (!building)
-            {
-                foreach (var g in Hierarchy(root).ToList()) if (g.activeInHierarchy)
-                    foreach (var b in g.components.OfType<Behaviour>().ToList()) if (b.enabled) Send(b, "Awake");
-                foreach (var g in Hierarchy(root).ToList()) if (g.activeInHierarchy)
-                    foreach (var b in g.components.OfType<Behaviour>().ToList()) if (b.enabled) Send(b, "OnEnable");
-            }
+            if (!building) Wake(Hierarchy(root));
             return root;
         }
 
@@ -512,7 +500,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }

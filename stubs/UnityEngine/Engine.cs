@@ -13,7 +13,6 @@ namespace UnityEngine
         internal static float frameDelta = 1f / 60f;
         public static float timeScale = 1f;
         public static float time;
-        public static float fixedTime;
         public static float unscaledDeltaTime => 1f / 60f;
         public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
@@ -21,8 +20,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Space, Escape, Return, Tab, LeftShift, LeftControl, Alpha1, Alpha2, Alpha3, Mouse0, Mouse1, Mouse2
+        A, B, C, D, E, G, Q, R, S, V, W, X, Z, Space, Escape, LeftShift, Mouse0, Mouse1
     }
 
     public static class Input
@@ -47,7 +45,7 @@ namespace UnityEngine
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scroll : 0;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -68,7 +66,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Engine.log.Add(message?.ToString());
         public static void LogError(object message, Object context = null) => Engine.log.Add("Error: " + message);
     }
 
@@ -86,8 +83,7 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080 }
         };
         public static int width = 1920, height = 1080;
-        public static bool fullScreen;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public static class QualitySettings
@@ -119,7 +115,6 @@ namespace UnityEngine
     public class AudioClip : Object { public AudioClip(string name = "clip") { this.name = name; } }
     public class Sprite : Object { public Sprite(string name = "sprite") { this.name = name; } }
     public class Texture2D : Object { }
-    public class Mesh : Object { }
 
     public class Material : Object
     {
@@ -158,7 +153,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material;
     }
-    public class MeshRenderer : Renderer { }
 
     public class ParticleSystem : Component { }
 

@@ -38,7 +38,6 @@ namespace TMPro
         public float characterSpacing;
         public Material fontSharedMaterial = new Material("font");
     }
-    public class TextMeshProUGUI : TMP_Text { }
     public static class ShaderUtilities { public static int ID_GlowOffset = 1; }
 }
 
@@ -60,7 +59,6 @@ namespace UnityEngine.InputSystem.Controls
     public class ButtonControl
     {
         internal KeyCode key;
-        public bool isPressed => Input.GetKey(key);
         public bool wasPressedThisFrame => Input.GetKeyDown(key);
     }
     public class Vector2Control
