@@ -102,9 +102,8 @@ namespace Host
             // The blast yard: a door, a breakable box, bricks and another piece, glass, a bystander, a car.
             var door = Box(Obj("BlastDoor", null, 36, 1, -72, "Door"), 1, 2, 0.1f);
             Add<Rigidbody>(door, r => r.isKinematic = true);
-            Add<AudioSource>(door);
             Add<Renderer>(door);
-            Add<Door>(door, d => { d.openYAngle = 90; d.doorOpen = Clips("doorOpen", 1); d.doorClose = Clips("doorClose", 1); d.doorCreak = Clips("doorCreak", 1); });
+            AddDoor(door);
             Add<Renderer>(Obj("BlastDoorPiece", door), r => r.enabled = false);
             var box = Obj("BlastBox", null, 40, 0.5f, -72, "MainBox");
             Add<MeshCollider>(box);

@@ -73,8 +73,7 @@ namespace Host
         static GameObject ArenaDoor(string name, GameObject parent)
         {
             var door = Box(Obj(name, parent, 0, 1.25f, -20, "Door"), 2, 2.5f, 0.2f);
-            Add<AudioSource>(door);
-            Add<Door>(door, d => { d.openYAngle = 90; d.doorOpen = Clips("doorOpen", 2); d.doorClose = Clips("doorClose", 2); d.doorClosed = Clip("doorClosed"); d.doorKnock = Clip("doorKnock"); });
+            AddDoor(door);
             return door;
         }
 

@@ -21,13 +21,11 @@ namespace Host
 
             GameObject Door(string name, float z, string tag = "Door", bool closed = false, bool knocking = false)
             {
-                var d = Prop(name, null, -130, 0, z, 0.1f, 2, 1, tag);
+                var d = Box(Obj(name, null, -130, 0, z, tag), 0.1f, 2, 1);
                 d.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
-                Add<Door>(d, x =>
+                AddDoor(d, x =>
                 {
                     x.openYAngle = tag == "Door" ? 90 : 60;
-                    x.doorOpen = Clips("doorOpen", 2); x.doorClose = Clips("doorClose", 2); x.doorCreak = Clips("doorCreak", 1);
-                    x.doorClosed = Clip("doorClosed"); x.doorKnock = Clip("doorKnock");
                     x.isClosed = closed; x.isKnocking = knocking;
                     if (tag == "Door") { x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f); }
                 });

@@ -110,12 +110,7 @@ namespace Host
         static void Airship()
         {
             var door = Box(Obj("AirshipDoor", airship, -3, 1, 0, "Door"), 0.2f, 2, 1.5f);
-            Add<AudioSource>(door);
-            Add<Door>(door, d =>
-            {
-                d.isClosed = true; d.openYAngle = 90;
-                d.doorOpen = Clips("doorOpen", 2); d.doorClose = Clips("doorClose", 2); d.doorClosed = Clip("doorClosed");
-            });
+            AddDoor(door, d => d.isClosed = true);
             Add<Airship>(airship, a =>
             {
                 a.door = door;

@@ -73,6 +73,19 @@ namespace Host
             Add<BoxCollider>(g, b => { b.size = new Vector3(sx, sy, sz); b.isTrigger = trigger; });
             return g;
         }
+        /// <summary>The Door script as the level's doors have it, with its sound source and clips.</summary>
+        public static Door AddDoor(GameObject g, Action<Door> set = null)
+        {
+            Add<AudioSource>(g);
+            return Add<Door>(g, d =>
+            {
+                d.openYAngle = 90;
+                d.doorOpen = Clips("doorOpen", 2); d.doorClose = Clips("doorClose", 2); d.doorCreak = Clips("doorCreak", 1);
+                d.doorClosed = Clip("doorClosed"); d.doorKnock = Clip("doorKnock");
+                set?.Invoke(d);
+            });
+        }
+
         public static GameObject Button(string name, GameObject parent, string label)
         {
             var b = Obj(name, parent);
