@@ -138,8 +138,8 @@ namespace UnityEngine
         public float spatialBlend, maxDistance = 500f;
         void Record(AudioClip c)
         {
-            var ear = GameObject.FindGameObjectWithTag("MainCamera");
-            if (spatialBlend == 0 || ear == null || Vector3.Distance(ear.transform.position, transform.position) <= maxDistance)
+            var ear = spatialBlend == 0 ? null : GameObject.FindGameObjectWithTag("MainCamera");
+            if (ear == null || Vector3.Distance(ear.transform.position, transform.position) <= maxDistance)
                 Engine.sounds.Add(name + ": " + (c == null ? "(none)" : c.name));
         }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) => Record(c);
