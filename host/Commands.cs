@@ -98,15 +98,15 @@ namespace Host
 
         string Look(string name)
         {
-            GameObject target = Find(name), cam = GameObject.FindGameObjectWithTag("MainCamera");
-            var look = cam == null ? null : cam.GetComponent<LookWithMouse>();
+            GameObject target = Find(name), cam = GameObject.FindGameObjectWithTag("MainCamera"), player = GameObject.FindGameObjectWithTag("Player");
+            var controller = player == null ? null : player.GetComponent<StarterAssets.FirstPersonController>();
             if (target == null) return NoSuch(name);
-            if (look == null) return "no LookWithMouse in this scene\n";
+            if (controller == null || cam == null) return "no player in this scene\n";
             var col = target.GetComponent<Collider>();
-            Vector3 aim = col != null ? col.transform.position + (col is BoxCollider b ? b.center : Vector3.zero) : target.transform.position;
+            Vector3 aim = col != null ? col.transform.TransformPoint(col is BoxCollider b ? b.center : Vector3.zero) : target.transform.position;
             Vector3 d = (aim - cam.transform.position).normalized;
-            float factor = look.mouseSensitivity * 0.01f / 15f;
-            float yaw = MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg - look.playerBody.eulerAngles.y;
+            float factor = controller.RotationSpeed / 15f;
+            float yaw = MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg - player.transform.eulerAngles.y;
             yaw = (yaw % 360 + 540) % 360 - 180;
             float pitch = -MathF.Asin(d.y) * Mathf.Rad2Deg;
             float current = cam.transform.localEulerAngles.x;
@@ -121,7 +121,7 @@ namespace Host
             GameObject g = Find(name);
             if (g == null) return NoSuch(name);
             var targets = g.GetComponents<Behaviour>()
-                .Select(b => (b, m: b.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Select(b => (b, m: b.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .FirstOrDefault(m => (m.Name == method || m.Name == "set_" + method) && m.GetParameters().Length == (arg == null ? 0 : 1))))
                 .Where(x => x.m != null).ToList();
             if (targets.Count == 0) return name + " has no method " + method + "\n";
@@ -132,12 +132,9 @@ namespace Host
                 {
                     Type p = m.GetParameters()[0].ParameterType;
                     if (p == typeof(GameObject)) { var o = Find(arg); if (o == null) return NoSuch(arg); args = new object[] { o }; }
-                    else if (p.IsEnum) args = new[] { Enum.Parse(p, arg) };
-                    else if (p == typeof(Vector3)) { var v = arg.Split(',').Select(x => float.Parse(x, Inv)).ToArray(); args = new object[] { new Vector3(v[0], v[1], v[2]) }; }
                     else args = new[] { Convert.ChangeType(arg, p, Inv) };
                 }
-                object r = Engine.Invoke(b, m, args);
-                if (r is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
+                Engine.Invoke(b, m, args);
             }
             Engine.Frame();
             return "";
@@ -166,7 +163,7 @@ namespace Host
         string Show(string name)
         {
             GameObject g = Find(name);
-            if (g == null) return NoSuch(name);
+            if (g == null) return Statics(name) ?? NoSuch(name);
             var sb = new StringBuilder();
             sb.AppendLine($"{g.name}: position {g.transform.position}, rotation {g.transform.eulerAngles}, active {g.activeInHierarchy}, tag {g.tag}");
             foreach (var c in g.GetComponents<Component>().Skip(1))
@@ -179,6 +176,14 @@ namespace Host
                 sb.AppendLine();
             }
             return sb.ToString();
+        }
+
+        /// <summary>The public static fields of the engine's or the scripts' class of that name, on one line; null when there is none.</summary>
+        static string Statics(string name)
+        {
+            var fields = new[] { typeof(Input).Assembly, typeof(Global).Assembly }.SelectMany(a => a.GetTypes())
+                .Where(t => t.Name == name && !t.IsEnum).Select(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)).FirstOrDefault(f => f.Length > 0);
+            return fields == null ? null : name + ":" + string.Concat(fields.Select(f => " " + f.Name + "=" + Value(f.GetValue(null)))) + "\n";
         }
 
         /// <summary>The screen: scene, time, cursor, player, the active UI and the sounds since the last screen.</summary>

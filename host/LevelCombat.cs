@@ -1,8 +1,8 @@
 // The level's part for weapons and combat (J11-J16): the hands' prefabs and animation event tables,
-// a person to hit, a crate, a wall, a machine part, glass panes, a blast yard (door, box, bricks,
-// glass, a bystander, a car) and a shelf of weapons for sale, in the region x 20..60, z -80..-40.
+// a person to hit (built as the people are), a crate, a wall, a machine part, glass panes, a blast
+// yard (door, box, bricks, glass, a bystander, a car) and a shelf of weapons for sale, in the
+// region x 20..60, z -80..-40.
 using UnityEngine;
-using UnityEngine.AI;
 
 namespace Host
 {
@@ -10,11 +10,10 @@ namespace Host
     {
         static partial void CombatJobs()
         {
-            GameObject Made(GameObject g) => Engine.Prefab(g);
-            var blood = Made(Obj("Blood"));
-            var bloodJet = Made(Obj("BloodJet"));
-            var sparks = Made(Obj("HitSparks"));
-            var explosion = Made(Obj("Explosion"));
+            var blood = Prefab("Blood");
+            var bloodJet = Prefab("BloodJet");
+            var sparks = Prefab("HitSparks");
+            var explosion = Prefab("Explosion");
 
             // Thrown toys: a box with a body, its sound and the Ball script; grenades are heavy enough to land near.
             GameObject Toy(string name, bool grenade, float mass, bool keep = false)
@@ -24,7 +23,7 @@ namespace Host
                 Add<AudioSource>(t);
                 Add<Renderer>(t);
                 Add<Ball>(t, b => { b.isGrenade = grenade; b.isNotToRemove = keep; b.ballHit = Clip("ballHit"); b.explosion = Clip("explosion"); b.explosionSystem = explosion; });
-                return Made(t);
+                return Engine.Prefab(t);
             }
 
             // The hands: prefabs and the events their animation clips send.
@@ -51,33 +50,10 @@ namespace Host
             gas.layer = 2;
             Add<ParticleSystem>(gas);
             Add<Yellow>(gas);
-            hands["handsJerrycan"].GetComponent<HandsGas>().gasSystem = Made(gas);
+            hands["handsJerrycan"].GetComponent<HandsGas>().gasSystem = Engine.Prefab(gas);
             hands["handsJerrycan"].GetComponent<Animator>().events["isSlap"] = new[] { "GasHit" };
 
-            // A person as a scene holds one: body collider, animator, agent, ragdoll, voice, a hitbox child.
-            GameObject Person(string name, float x, float z)
-            {
-                var p = Box(Obj(name, null, x, 0, z, "People"), 0.4f, 1.8f, 0.4f);
-                p.GetComponent<BoxCollider>().center = new Vector3(0, 0.9f, 0);
-                Add<Animator>(p);
-                Add<NavMeshAgent>(p);
-                Add<RagdollHelper>(p);
-                Add<AudioSource>(p);
-                var hit = Box(Obj(name + "Spine", p, 0, 1.2f, 0, "HitBox"), 0.6f, 0.8f, 0.6f);
-                Add<Rigidbody>(hit, r => r.isKinematic = true);
-                Add<HitBox>(hit);
-                Add<People>(p, q =>
-                {
-                    q.peopleBody = Obj(name + "Body", p);
-                    q.revolver = Obj(name + "Revolver", p);
-                    q.m4 = Obj(name + "M4", p);
-                    q.money = moneyPrefab;
-                    q.screams = Clips("scream", 2);
-                    q.policeScreams = Clips("police", 2);
-                });
-                return p;
-            }
-            Person("Victim", 25, -45).GetComponent<People>().isNotToDelete = true;
+            Person("Victim", 25, -45, 0).GetComponent<People>().isNotToDelete = true;
             Obj("VictimNode", null, 25, 0, -45, "PeopleNode");
 
             // Targets: a loose crate, a wall.
@@ -118,7 +94,7 @@ namespace Host
                 Add<Rigidbody>(brick, r => r.isKinematic = true);
             }
             Glass("BlastGlass", 46, -72);
-            Person("Bystander", 40, -77).GetComponent<People>().isNotToDelete = true;
+            Person("Bystander", 40, -77, 0).GetComponent<People>().isNotToDelete = true;
             var car = Box(Obj("BlastCar", null, 45, 0.8f, -78, "Car"), 2, 1.5f, 4);
             Add<Rigidbody>(car, r => r.mass = 1000);
             for (int i = 0; i < 3; i++) Add<AudioSource>(car);

@@ -38,8 +38,6 @@ namespace Host
             Point("SpawnPriority", -20, -10, SpawnType.Stay, true);
 
             var d = scripts.GetComponent<Dialogue>();
-            d.dialogText.transform.parent = d.dialogRegular.transform;
-            d.dialogArenaText.transform.parent = d.dialogArena.transform;
             Button("InterestingButton", d.panelMain, "What are you doing?");
             Button("ArenaButton", d.panelArenaMain, "I want to fight");
             Button("DuelButton", d.panelDuelMain, "I want a duel");
@@ -95,7 +93,7 @@ namespace Host
             GameObject Part(string n, float px, float py, float w, float h, float factor)
             {
                 var g = Box(Obj(n, p, px, py, 0, "HitBox"), w, h, w);
-                var r = Add<Rigidbody>(g, b => { b.isKinematic = true; b.mass = 10; });
+                var r = Add<Rigidbody>(g, b => { b.isKinematic = true; b.mass = 10; b.drag = 5; }); // drag: comes to rest as on the ground
                 if (spine != null) Add<CharacterJoint>(g, j => j.connectedBody = spine);
                 spine ??= r;
                 Add<HitBox>(g, hb => hb.hitBoxFactor = factor);

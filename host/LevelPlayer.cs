@@ -32,9 +32,9 @@ namespace Host
             for (int i = 0; i < pickups.Length; i++)
                 Add<CollectObj>(Box(Obj(pickups[i], x: -25 - 5 * i, y: 1, z: -55, tag: "CollectObj"), 0.4f, 0.6f, 0.4f),
                     c => c.objType = i == 2 ? ObjType.Rare : ObjType.Regular);
-            string[] colors = { "Blue", "Red" };
+            string[] colors = { "Blue", "Red", "Green", "Yellow" };
             for (int i = 0; i < colors.Length; i++)
-                Add<CardKey>(Box(Obj("Keycard" + colors[i], x: -40 - 5 * i, y: 1.2f, z: -55), 0.3f, 0.05f, 0.2f), c => c.color = colors[i]);
+                Add<CardKey>(Box(Obj("Keycard" + colors[i], x: -40 - 2.5f * i, y: 1.2f, z: -55), 0.3f, 0.05f, 0.2f), c => c.color = colors[i]);
             Add<OldShipDoor>(Box(Obj("OldShipDoor", x: -55, y: 1.2f, z: -55), 1.2f, 2.4f, 0.2f), d => d.isLocked = true);
 
             for (int i = 0; i < Levels.Length; i++)

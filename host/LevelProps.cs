@@ -103,9 +103,11 @@ namespace Host
                 e.callButton2 = CallButton("BaseCallButton10", shaft2, 1.55254f, cabin2, 10);
             });
 
-            // J32 the microwave: door, four buttons in a column, the time text; a burger inside
-            // (the scene's list) and a pizza beside it, each with its Cold/Warm label.
-            var mw = Add<AudioSource>(Obj("Microwave", x: -130.3f, y: 1, z: 30)).gameObject;
+            // J32 the microwave: its inside a trigger that rays pass (layer 2), door, four buttons in
+            // a column, the time text; a burger inside and a pizza beside it, each with its
+            // Cold/Warm label, that can be dragged.
+            var mw = Add<AudioSource>(Box(Obj("Microwave", x: -130.3f, y: 1, z: 30), 0.4f, 0.3f, 0.5f, true)).gameObject;
+            mw.layer = 2;
             var mwDoor = Door("MicrowaveDoor", 29.9f);
             mwDoor.transform.localPosition = new Vector3(-130, 0.75f, 29.9f);
             mwDoor.GetComponent<BoxCollider>().size = new Vector3(0.05f, 0.4f, 0.5f);
@@ -127,9 +129,9 @@ namespace Host
             }
             foreach (var (n, x) in new[] { ("Burger", -130.3f), ("Pizza", -130.3f) })
             {
-                var food = Obj(n, x: x, y: n == "Burger" ? 1 : 0.8f, z: n == "Burger" ? 30 : 31);
+                var food = Box(Obj(n, x: x, y: n == "Burger" ? 1 : 0.8f, z: n == "Burger" ? 30 : 31, tag: "DragObj"), 0.2f, 0.1f, 0.2f);
+                Add<Rigidbody>(food, r => r.isKinematic = true);
                 Add<Food>(food, f => { f.textObj = Add<Text>(Obj(n + "Text", food), t => t.text = "Cold").gameObject; f.eating = Clip("eating"); });
-                if (n == "Burger") microwave.trigObjects.Add(food);
             }
 
             // J33 the bath with its water (which the tap raises) and the seat's camera position, and

@@ -35,7 +35,7 @@ namespace Host
 
         static void Car()
         {
-            var car = Box(Obj("Car", null, 250, 0, -200), 2, 1.5f, 4);
+            var car = Box(Obj("Car", null, 250, 0, -200, "Car"), 2, 1.5f, 4);
             car.GetComponent<BoxCollider>().center = new Vector3(0, 0.75f, 0);
             Body(car, 1000, 0.5f, 1);
             Sounds(car, "carDrive", "carIdle", "carHit");
@@ -156,7 +156,7 @@ namespace Host
             Add<Bird>(bird);
             scripts.GetComponent<BirdsSpawner>().bird = bird;
             for (int i = 0; i < 8; i++)
-                Obj("AirNode" + (i + 1), null, 400 + 60 * Mathf.Cos(i * Mathf.PI / 4), 50, 60 * Mathf.Sin(i * Mathf.PI / 4), "AirNode");
+                Obj("AirNode" + (i + 1), null, 60 * Mathf.Cos(i * Mathf.PI / 4), 50, 60 * Mathf.Sin(i * Mathf.PI / 4), "AirNode");
         }
     }
 }

@@ -28,6 +28,8 @@ namespace Host
             // run before the camera's Toggler, so the E that gets the player in does not also get
             // them out.
             foreach (var t in new[] { typeof(Bath), typeof(DoorTrigger), typeof(Heli), typeof(MotorBoat) }) Engine.executionOrder[t] = -1;
+            // The Input System hands the frame's input to StarterAssetsInputs before any script updates.
+            Engine.executionOrder[typeof(StarterAssetsInputs)] = -2;
         }
 
         // ---- builders, as a scene file would set things ----
@@ -140,7 +142,7 @@ namespace Host
 
         // ---- the level ----
 
-        public static GameObject moneyPrefab, scripts, player, mainCamera, hud, menuCanvas, dialogueCanvas, carCamera, arena, duelArena, tower, airship;
+        public static GameObject moneyPrefab, scripts, player, mainCamera, hud, arena, duelArena, tower, airship;
         public static readonly Dictionary<string, GameObject> hands = new Dictionary<string, GameObject>();
 
         static void Level()
@@ -152,14 +154,13 @@ namespace Host
             player.layer = 2;
             Add<CharacterController>(player, c => c.center = new Vector3(0, 1, 0)); // feet at the position
             Add<StarterAssetsInputs>(player);
-            Add<FirstPersonController>(player);
             Add<BasicRigidBodyPush>(player, p => p.pushLayers = ~0);
             mainCamera = Obj("MainCamera", player, 0, 1.6f, 0, "MainCamera");
-            carCamera = Obj("CarCamera", tag: "CarVCamera");
-            Add<CinemachineFreeLook>(carCamera);
+            Add<FirstPersonController>(player, c => c.CinemachineCameraTarget = mainCamera);
+            Add<CinemachineFreeLook>(Obj("CarCamera", tag: "CarVCamera"));
             hud = Obj("HUD");
-            menuCanvas = Obj("MenuCanvas");
-            dialogueCanvas = Obj("DialogueCanvas");
+            var menuCanvas = Obj("MenuCanvas");
+            var dialogueCanvas = Obj("DialogueCanvas");
             arena = Obj("Arena", x: 0, y: 0, z: 300);
             duelArena = Obj("DuelArena", x: 100, y: 0, z: 300);
             tower = Obj("Tower", x: -300, y: 0, z: 0);
@@ -256,10 +257,10 @@ namespace Host
                 d.dialogDuel = Obj("DialogDuel", dialogueCanvas);
                 d.panelMain = Obj("PanelMain", d.dialogRegular);
                 d.panelInteresting = Obj("PanelInteresting", d.dialogRegular);
-                d.dialogText = Tmp("DialogText", d.panelInteresting);
+                d.dialogText = Tmp("DialogText", d.dialogRegular);
                 d.panelArenaMain = Obj("PanelArenaMain", d.dialogArena);
                 d.panelArenaType = Obj("PanelArenaType", d.dialogArena);
-                d.dialogArenaText = Tmp("DialogArenaText", d.panelArenaMain);
+                d.dialogArenaText = Tmp("DialogArenaText", dialogueCanvas); // the arena and duel panels both write it
                 d.panelDuelMain = Obj("PanelDuelMain", d.dialogDuel);
                 d.panelDuelType = Obj("PanelDuelType", d.dialogDuel);
                 d.arena = arena; d.duelArena = duelArena;
@@ -295,11 +296,10 @@ namespace Host
             VehicleJobs();
         }
 
-        /// <summary>The main camera's scripts: interaction, look, drag, walk cameras, fall.</summary>
+        /// <summary>The main camera's scripts: interaction, drag, walk cameras, fall.</summary>
         static void Camera()
         {
             Add<Toggler>(mainCamera, t => t.interactSprite = Img("InteractIcon", hud, Icon("interact"), false));
-            Add<LookWithMouse>(mainCamera, l => l.playerBody = player.transform);
             var joint = Obj("DragJoint", mainCamera, 0, 0, 1.5f);
             Add<SpringJoint>(joint);
             Add<HingeJoint>(joint);

@@ -94,9 +94,9 @@ public class Arena : MonoBehaviour
         int n = 0;
         for (int k = 0; k < enemies.Length; k++)
         {
-            // Any enemy whose People.isDead is false counts, so the battle ends only when all of
-            // them are dead.
-            if (!enemies[k].GetComponent<People>().isDead)
+            // Any enemy still there whose People.isDead is false counts, so the battle ends only
+            // when all of them are dead or removed.
+            if (enemies[k] && !enemies[k].GetComponent<People>().isDead)
             {
                 n++;
             }

@@ -77,7 +77,7 @@ public class GunTrader : MonoBehaviour
                 if (GetComponent<PlayerParams>().playerMoney >= costBottle)
                 {
                     GetComponent<Weapons>().AddWeapon(weap);
-                    GetComponent<PlayerParams>().playerMoney -= costBottle;
+                    GetComponent<PlayerParams>().GiveMoney(costBottle);
                 }
                 break;
             case 10:

@@ -115,6 +115,16 @@ public class Microwave : MonoBehaviour
         mwText.text = minutes.ToString() + ":" + ((int)seconds).ToString("00");
     }
 
+    void OnTriggerEnter(Collider other){
+        if(other.GetComponent<Food>()){
+            ObjAdd(other.gameObject);
+        }
+    }
+
+    void OnTriggerExit(Collider other){
+        ObjRemove(other.gameObject);
+    }
+
     public void ObjAdd(GameObject obj){
 			trigObjects.Add(obj);
     }

@@ -35,5 +35,6 @@ public class OldKey : MonoBehaviour
     public void OpenDoor()
     {
         door.GetComponent<OldShipDoor>().UnlockDoor();
+        GetComponent<AudioSource>().PlayOneShot(unlockDoor);
     }
 }

@@ -69,8 +69,6 @@ public class People : MonoBehaviour
 
         if(peopleType == 3)
         {
-            RunToPlayer();
-
             if (Application.loadedLevelName == "SmallTown" || Application.loadedLevelName == "BigCity" || Application.loadedLevelName == "Town_2")
             {
                 if (gameScripts.GetComponent<PlayerParams>().wantedLevel == 4)
@@ -87,6 +85,8 @@ public class People : MonoBehaviour
             {
                 AddWeap(Random.Range(1, 3));
             }
+
+            RunToPlayer();
         }
     }
 

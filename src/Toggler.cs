@@ -40,6 +40,7 @@ public class Toggler : MonoBehaviour
                 hit.collider.gameObject.GetComponent<LevelDoor>() ||
                 hit.collider.gameObject.GetComponent<CardKey>() ||
                 hit.collider.gameObject.GetComponent<Bath>() ||
+                hit.collider.gameObject.GetComponent<Food>() ||
                 hit.collider.tag == "Terminal")
             {
                 isToggler = true;
@@ -145,6 +146,10 @@ public class Toggler : MonoBehaviour
                 if (hit.collider.gameObject.GetComponent<Bath>())
                 {
                     hit.collider.gameObject.GetComponent<Bath>().BathState();
+                }
+                if (hit.collider.gameObject.GetComponent<Food>())
+                {
+                    hit.collider.gameObject.GetComponent<Food>().Eat();
                 }
                 if (hit.collider.tag == "Terminal")
                 {

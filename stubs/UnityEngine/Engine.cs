@@ -82,16 +82,17 @@ namespace UnityEngine
             new Resolution { width = 1280, height = 720 }, new Resolution { width = 1600, height = 900 },
             new Resolution { width = 1920, height = 1080 }
         };
-        public static int width = 1920, height = 1080;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
+        // Kept in the prefs, as the player keeps the chosen resolution and quality for the next start.
+        public static int width => PlayerPrefs.HasKey("Screen Width") ? int.Parse(PlayerPrefs.GetString("Screen Width")) : 1920;
+        public static int height => PlayerPrefs.HasKey("Screen Height") ? int.Parse(PlayerPrefs.GetString("Screen Height")) : 1080;
+        public static void SetResolution(int w, int h, bool full) { PlayerPrefs.SetString("Screen Width", w.ToString()); PlayerPrefs.SetString("Screen Height", h.ToString()); }
     }
 
     public static class QualitySettings
     {
         public static string[] names = { "Low", "Medium", "High", "Ultra" };
-        static int level = 2;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
+        public static int GetQualityLevel() => PlayerPrefs.HasKey("Quality Level") ? int.Parse(PlayerPrefs.GetString("Quality Level")) : 2;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => PlayerPrefs.SetString("Quality Level", index.ToString());
     }
 
     /// <summary>Preferences kept as name=value lines in a file in persistentDataPath.</summary>

@@ -119,28 +119,42 @@ namespace Cinemachine
 
 namespace StarterAssets
 {
-    /// <summary>move from W/A/S/D, sprint from LeftShift.</summary>
+    /// <summary>move from W/A/S/D, look from the mouse (y inverted, as the look action does), sprint from LeftShift.</summary>
     public class StarterAssetsInputs : MonoBehaviour
     {
-        public Vector2 move;
+        public Vector2 move, look;
         public bool sprint;
         void Update()
         {
             move = new Vector2((Input.GetKey(KeyCode.D) ? 1 : 0) - (Input.GetKey(KeyCode.A) ? 1 : 0), (Input.GetKey(KeyCode.W) ? 1 : 0) - (Input.GetKey(KeyCode.S) ? 1 : 0));
+            look = new Vector2(Input.mouseDelta.x, -Input.mouseDelta.y);
             sprint = Input.GetKey(KeyCode.LeftShift);
         }
     }
 
-    /// <summary>Walks the CharacterController by the inputs' move at walk or sprint speed while enabled.</summary>
+    /// <summary>
+    /// While enabled: yaws the player by look.x and pitches the camera target by look.y (within
+    /// ±90°), RotationSpeed degrees per 15 units of mouse motion, and walks the CharacterController
+    /// by move at walk or sprint speed.
+    /// </summary>
     public class FirstPersonController : MonoBehaviour
     {
         public float MoveSpeed = 4f, SprintSpeed = 6f, RotationSpeed = 1f;
         public bool Grounded = true;
+        public GameObject CinemachineCameraTarget;
+        float pitch;
         void Update()
         {
             var input = GetComponent<StarterAssetsInputs>();
             var controller = GetComponent<CharacterController>();
-            if (input == null || controller == null || (input.move.x == 0 && input.move.y == 0)) return;
+            if (input == null) return;
+            if (input.look.x != 0 || input.look.y != 0)
+            {
+                pitch = Mathf.Clamp(pitch + input.look.y * RotationSpeed / 15f, -90f, 90f);
+                CinemachineCameraTarget.transform.localRotation = Quaternion.Euler(pitch, 0, 0);
+                transform.Rotate(Vector3.up * (input.look.x * RotationSpeed / 15f));
+            }
+            if (controller == null || (input.move.x == 0 && input.move.y == 0)) return;
             Vector3 dir = (transform.right * input.move.x + transform.forward * input.move.y).normalized;
             controller.Move(dir * (input.sprint ? SprintSpeed : MoveSpeed) * Time.deltaTime);
         }
