@@ -11,11 +11,9 @@ using Xunit;
 public class CombatTests : GameTest
 {
     static Weapons Weapons => Scripts.GetComponent<Weapons>();
-    static PlayerParams Params => Scripts.GetComponent<PlayerParams>();
     static string Ammo => Get<TMP_Text>("AmmoText").text;
     static string Icon => Get<Image>("GunIcon").sprite.name;
     static float Health(string person) => (float)typeof(People).GetField("peopleHealth", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<People>(person));
-    static int Count(string screen, string sound) => Regex.Matches(screen, Regex.Escape(sound)).Count;
 
     /// <summary>Turns the wheel that many steps and lets the drawn hands start.</summary>
     void Take(int position) => Run("scroll " + position, "wait 0.05");

@@ -2,6 +2,7 @@
 // start values, a temporary working and persistent data folder, and Random seeded.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,11 @@ public abstract class GameTest : IDisposable
     protected static GameObject Obj(string name) => Commands.Find(name);
     protected static T Get<T>(string name) => Obj(name).GetComponent<T>();
     protected static GameObject Scripts => GameObject.FindGameObjectWithTag("Scripts");
+    protected static PlayerParams Params => Scripts.GetComponent<PlayerParams>();
+    protected static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+    /// <summary>Walks up to an object, aims at it and presses E.</summary>
+    protected string Use(string name) => Run("goto " + name, "look " + name, "wait 0.05", "press E");
 
     public void Dispose()
     {

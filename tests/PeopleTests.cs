@@ -8,7 +8,6 @@ using Xunit;
 
 public class PeopleTests : GameTest
 {
-    static PlayerParams Params => Scripts.GetComponent<PlayerParams>();
     static GameObject[] Persons => Engine.SceneObjects().Where(g => g.GetComponent<People>() != null).ToArray();
     static GameObject Near(string point) => Persons.Single(g => Vector3.Distance(g.transform.position, Obj(point).transform.position) < 1);
     string Punch(string name) => Run("goto " + name, "look " + name, "press Mouse0");

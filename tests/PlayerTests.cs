@@ -9,9 +9,7 @@ using Xunit;
 
 public class PlayerTests : GameTest
 {
-    static PlayerParams Params => Scripts.GetComponent<PlayerParams>();
     static Save Saved => Scripts.GetComponent<Save>();
-    string Use(string name) => Run("goto " + name, "look " + name, "wait 0.05", "press E");
     static void Keys(bool down, params KeyCode[] keys) { foreach (var k in keys) Input.SetKey(k, down); }
 
     [Fact]

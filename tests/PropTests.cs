@@ -6,8 +6,6 @@ using Xunit;
 
 public class PropTests : GameTest
 {
-    /// <summary>Walks up to a prop, aims at it and presses E.</summary>
-    string Use(string name) => Run("goto " + name, "look " + name, "press E");
     static float Turned(string name) => Quaternion.Angle(Obj(name).transform.localRotation, Quaternion.identity);
     static Vector3 At(string name) => Obj(name).transform.position;
     static string Material(string name) => Get<Renderer>(name).material.name;

@@ -14,7 +14,6 @@ public class VehicleTests : GameTest
     static Transform Parent => Obj("Player").transform.parent;
     static bool Controls => Get<FirstPersonController>("Player").enabled && Get<CharacterController>("Player").enabled && Get<Toggler>("MainCamera").enabled;
     static CinemachineFreeLook CarCam => Get<CinemachineFreeLook>("CarCamera");
-    static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
     static int Birds => Engine.SceneObjects().Count(g => g.name == "Bird(Clone)");
 
     [Fact]
