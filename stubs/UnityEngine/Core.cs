@@ -195,7 +195,7 @@ namespace UnityEngine
             get => parentT == null ? localRotation : parentT.rotation * localRotation;
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
@@ -474,7 +474,7 @@ namespace UnityEngine
             for (var t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t != typeof(Behaviour)) continue;
+                    if (!engineType && !f.IsPublic && t != typeof(Behaviour)) continue;
                     if (f.IsInitOnly || f.Name == "started" || f.Name == "children" || f.Name == "parentT") continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
@@ -499,7 +499,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }

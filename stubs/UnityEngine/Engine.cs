@@ -184,7 +184,6 @@ namespace UnityEngine
         public bool GetBool(string p) => parameters.TryGetValue(p, out var v) && v is bool b && b;
         public void SetTrigger(string p) { parameters[p] = true; state = p; Queue(p); }
         public void SetFloat(string p, float v) { parameters[p] = v; Queue(p + "=" + v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public float GetFloat(string p) => parameters.TryGetValue(p, out var v) && v is float f ? f : 0;
         public void Rebind() { parameters.Clear(); pending.Clear(); state = ""; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
 
