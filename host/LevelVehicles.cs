@@ -54,6 +54,9 @@ namespace Host
                 d.peopleMesh = Obj("CarDriver", car, -0.5f, 0.8f, 0);
                 d.cameraPos = Obj("CarCameraPos", car, 0, 2, 0).transform;
             });
+            // J18: a person standing in the car's way, at a node of their own.
+            Person("Pedestrian", 250, -165, 0).GetComponent<People>().isNotToDelete = true;
+            Obj("PedestrianNode", null, 250, 0, -165, "PeopleNode");
             // Ahead of the car: ground it may run over, then two walls less than a second apart.
             Box(Obj("CarRamp", null, 250, 0, -190, "Landscape"), 4, 0.5f, 2);
             Box(Obj("CarWall1", null, 250, 1, -183), 4, 2, 1);
