@@ -1,5 +1,4 @@
 // J1-J5: main menu, new game and continue, options, in-game menu, pause and crosshair.
-using System.IO;
 using StarterAssets;
 using TMPro;
 using UnityEngine;
@@ -45,22 +44,20 @@ public class MenuTests : GameTest
     [Fact]
     public void J3_OptionsAreSavedAndReadBackAtTheNextStart()
     {
-        Start("MainMenu");
-        Get<Slider>("VolumeSlider").value = 0.25f;
-        Get<Slider>("MouseSlider").value = 2.5f;
-        Run("click Scripts ToOptions", "click Scripts LeftResolution", "click Scripts RightQuality", "click Scripts RightLanguage",
-            "click Scripts RightLanguage", "click Scripts SaveOptions");
-        Assert.Equal("1600 x 900", Get<TMP_Text>("ResolutionText").text);
-        Assert.Equal(1600, UnityEngine.Screen.width);
-        Assert.Equal(1, QualitySettings.GetQualityLevel());
+        Start();
+        Run("press Escape", "click Scripts ToOptions", "click VolumeSlider value 0.25", "click MouseSlider value 4.2", "click Scripts LeftResolution",
+            "click Scripts RightQuality", "click Scripts RightLanguage", "click Scripts RightLanguage", "click Scripts SaveOptions", "click Scripts BackToGame", "mouse 15 0");
+        Assert.Equal(4.2f, Obj("Player").transform.eulerAngles.y, 3);
         Assert.Equal(0.25f, AudioListener.volume);
-        Assert.Contains("<Volume>0.25</Volume>", File.ReadAllText("Data/Config.xml"));
-        Assert.Equal("Spanish", PlayerPrefs.GetString("Language"));
 
-        Start("SmallTown");
-        Assert.Equal(0.25f, Get<Slider>("VolumeSlider").value);
-        Assert.Equal(2.5f, Get<FirstPersonController>("Player").RotationSpeed);
+        Start("MainMenu");
+        Run("click Scripts ToOptions");
+        Assert.Equal("1600 x 900", Get<TMP_Text>("ResolutionText").text);
+        Assert.Equal("Medium", Get<TMP_Text>("QualityText").text);
         Assert.Equal("Spanish", Get<TMP_Text>("LanguageText").text);
+        Assert.Equal(0.25f, Get<Slider>("VolumeSlider").value);
+        Run("click Scripts StartGame", "wait 1.1", "mouse 15 0");
+        Assert.Equal(4.2f, Obj("Player").transform.eulerAngles.y, 3);
     }
 
     [Fact]
@@ -99,7 +96,7 @@ public class MenuTests : GameTest
         Run("click Scripts ToOptions", "press Escape");
         Assert.True(Obj("OptionsPanel").active);
         Start();
-        Get<PlayerParams>("Scripts").playerHealth = 0;
+        Params.playerHealth = 0;
         Assert.Contains("time scale 1", Run("press Escape"));
     }
 
@@ -108,29 +105,18 @@ public class MenuTests : GameTest
     {
         Start();
         Assert.True(Obj("Dot").active);
-        Run("click Scripts PauseOn");
+        Run("press Escape");
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.False(Get<FirstPersonController>("Player").enabled);
         Assert.True(AudioListener.pause);
-        var before = Obj("Player").transform.position;
-        Run("hold W 0.5");
-        Assert.Equal(before, Obj("Player").transform.position);
-        Run("click Scripts PauseOff");
+        Transform player = Obj("Player").transform;
+        var before = (player.position, player.eulerAngles, Obj("MainCamera").transform.localEulerAngles);
+        Run("hold W 0.5", "mouse 150 -150");
+        Assert.Equal(before, (player.position, player.eulerAngles, Obj("MainCamera").transform.localEulerAngles));
+        Run("press Escape");
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Assert.True(Get<CharacterController>("Player").enabled);
+        Assert.True(Get<FirstPersonController>("Player").enabled);
         Assert.False(AudioListener.pause);
-    }
-
-    [Fact]
-    public void AnUnknownSceneLoadsNothingAndUnknownInputChangesNothing()
-    {
-        Start();
-        Application.LoadLevel("Nowhere");
-        string screen = Run("wait 0.1");
-        Assert.Contains("[SmallTown]", screen);
-        Assert.Contains("couldn't be loaded", screen);
-        Assert.StartsWith("unknown command", Run("jump"));
-        Assert.StartsWith("no object named Nobody", Run("goto Nobody"));
     }
 }

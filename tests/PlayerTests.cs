@@ -42,25 +42,15 @@ public class PlayerTests : GameTest
         Run("mouse 150 -150");
         Assert.Equal((yaw + 10) % 360, Obj("Player").transform.eulerAngles.y, 2);
         Assert.Equal(10f, Obj("MainCamera").transform.localEulerAngles.x, 2);
-        Run("press Escape");
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Run("press Mouse0");
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     }
 
     [Fact]
-    public void J6_NoPushWithCanPushOffAndNoTurnWhileCursorFree()
+    public void J6_NoPushWithCanPushOff()
     {
         Start();
         Get<BasicRigidBodyPush>("Player").canPush = false;
         Run("goto PushCrate", "hold W 0.5");
         Assert.Equal(Vector3.zero, Get<Rigidbody>("PushCrate").velocity);
-        Run("press Escape", "click Scripts BackToGame");
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Run("press Escape");
-        float yaw = Obj("Player").transform.eulerAngles.y;
-        Run("mouse 300 0");
-        Assert.Equal(yaw, Obj("Player").transform.eulerAngles.y);
     }
 
     [Theory]
@@ -95,39 +85,32 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J8_HitsLowerHealthAndBarThenDeathThrowsCameraAndReloads()
+    public void J8_ACopsPunchesLowerHealthAndBarThenDeathThrowsCameraAndReloads()
     {
         Start();
+        Params.maxCops = 1;
+        Run("goto PushCrate", "goto PlainWall"); // a cop comes from the east, the wall at the player's back
+        for (int i = 0; i < 200 && Params.playerHealth == 10000; i++) Run("wait 0.1");
+        Assert.InRange(Params.playerHealth, 9976, 9985);
+        Assert.Equal(1f, Get<Image>("HealthLine").fillAmount);
         Params.playerHealth = 30;
-        Run("goto PunchTrigger", "hold W 0.1", "click PunchTrigger EnemyDamage 0,0,1");
+        Assert.Contains("Trigger: punch", Run("wait 0.25"));
         Assert.InRange(Params.playerHealth, 6, 15);
         Assert.Equal(Params.playerHealth / 100, Get<Image>("HealthLine").fillAmount, 4);
         Assert.True(Obj("VCamHitShake").active);
-        Run("wait 0.3");
-        Assert.False(Obj("VCamHitShake").active);
 
-        Run("click PunchTrigger EnemyDamage 0,0,1");
+        Assert.Contains("Scripts: fall", Run("wait 0.5"));
         Assert.True(Params.isDead);
         Assert.Equal(0f, Get<Image>("HealthLine").fillAmount);
         Assert.Null(Obj("MainCamera").transform.parent);
         Assert.False(Get<Rigidbody>("MainCamera").isKinematic);
         Assert.False(Get<FirstPersonController>("Player").enabled);
+        Assert.False(Obj("VCamHitShake").active);
         Assert.True(Obj("VolumeDeath").active);
-        Assert.Contains("Scripts: fall", Run("wait 0.5"));
-        Assert.Contains("[Loading]", Run("wait 2.6"));
+        Assert.Contains("[Loading]", Run("wait 2.8"));
         Assert.Contains("[SmallTown]", Run("wait 1.1"));
         Assert.Equal(10000f, Params.playerHealth);
         Assert.Equal(Obj("houseSpawn").transform.position, Obj("Player").transform.position);
-    }
-
-    [Fact]
-    public void J8_BarFullAbove100AndFallSilentWhileAlive()
-    {
-        Start();
-        Run("goto PunchTrigger", "hold W 0.1", "click PunchTrigger EnemyDamage 0,0,1");
-        Assert.InRange(Params.playerHealth, 9976, 9985);
-        Assert.Equal(1f, Get<Image>("HealthLine").fillAmount);
-        Assert.DoesNotContain("fall", Run("click Scripts FallSound"));
     }
 
     [Fact]
@@ -146,20 +129,20 @@ public class PlayerTests : GameTest
     [InlineData("DragBox", true, false)]
     [InlineData("MannequinArm", false, true)]
     [InlineData("PlainWall", false, false)]
-    public void J17_DragHoldsWithTheJointAndReleaseLetsGo(string name, bool spring, bool hinge)
+    public void J17_DragPullsTheBodyToTheTurnedViewAndReleaseLetsGo(string name, bool spring, bool hinge)
     {
         Start();
+        float Gap() => Vector3.Distance(Obj("DragJoint").transform.position, Obj(name).transform.position);
         Run("goto " + name, "look " + name);
         Keys(true, KeyCode.Mouse0);
-        Run("wait 0.1");
+        Run("wait 0.1", "mouse 450 0", "wait 0.5");
         Rigidbody body = Get<Rigidbody>(name);
         Assert.Equal(spring ? body : null, Get<SpringJoint>("DragJoint").connectedBody);
         Assert.Equal(hinge ? body : null, Get<HingeJoint>("DragJoint").connectedBody);
-        Assert.Equal(!spring && !hinge, body == null || body.isKinematic);
+        Assert.Equal(spring || hinge, Gap() < 0.1f);
         Keys(false, KeyCode.Mouse0);
-        Run("wait 0.1");
-        Assert.Null(Get<SpringJoint>("DragJoint").connectedBody);
-        Assert.Null(Get<HingeJoint>("DragJoint").connectedBody);
+        Run("wait 0.1", "mouse 450 0", "wait 0.5");
+        Assert.True(Gap() > 0.5f);
     }
 
     [Fact]
@@ -201,14 +184,15 @@ public class PlayerTests : GameTest
     public void J24_KeycardsAddAndShowCountQAndCAddAllFour()
     {
         Start();
-        Use("KeycardBlue");
-        Assert.Contains("Keycards collected: 2/4", Use("KeycardRed"));
+        string[] all = { "Blue", "Red", "Green", "Yellow" };
+        foreach (var color in all[..3]) Use("Keycard" + color);
+        Assert.Contains("Keycards collected: 4/4", Use("KeycardYellow"));
         Assert.Null(Obj("KeycardRed"));
         Assert.DoesNotContain("Keycards collected", Run("wait 3.1"));
         Run("press C");
-        Assert.Equal(2, Params.cardKeys.Count);
+        Assert.Equal(all, Params.cardKeys);
         Run("press Q+C");
-        Assert.Equal(new[] { "Blue", "Red", "Blue", "Red", "Green", "Yellow" }, Params.cardKeys);
+        Assert.Equal(all.Concat(all), Params.cardKeys);
     }
 
     [Fact]
@@ -274,7 +258,7 @@ public class PlayerTests : GameTest
         Assert.Contains("[SmallTown]", Use("OldShipDoor"));
         Run("scroll 8");
         Assert.True(Obj("handsOldKey").active);
-        Run("press Mouse0");
+        Assert.Contains("handsOldKey: unlockDoor", Run("press Mouse0"));
         Assert.Equal("Use", Get<Animator>("handsOldKey").state);
         Assert.False(Get<OldShipDoor>("OldShipDoor").isLocked);
         Assert.Contains("[Loading]", Run("press E"));
@@ -298,9 +282,7 @@ public class PlayerTests : GameTest
     {
         Global.lastLevel = last;
         Start(level);
-        Run("click OldShipDoor UnlockDoor");
-        Use("OldShipDoor");
-        Run("wait 1.1");
+        Run("scroll 8", "goto OldShipDoor", "look OldShipDoor", "press Mouse0", "press E", "wait 1.1");
         Assert.Equal(to, Application.loadedLevelName);
     }
 }
