@@ -1,5 +1,5 @@
 // The level's part for the player's own jobs (J6-J9, J17, J23-J26): the walk settings, the hands'
-// bob, a push crate, a wall, a fist, money, drag objects, pickups, keycards, level doors and
+// bob, a push crate, a wall, money, drag objects, pickups, keycards, level doors and
 // triggers, and the old ship door, in the region x -60..-20, z -80..-40, on a floor.
 using UnityEngine;
 
@@ -16,10 +16,6 @@ namespace Host
             Box(Obj("Floor", x: -40, y: -0.5f, z: -60), 40, 1, 40);
             Add<Rigidbody>(Box(Obj("PushCrate", x: -25, y: 0.6f, z: -45)));
             Box(Obj("PlainWall", x: -30, y: 1.5f, z: -45), 2, 3, 0.3f);
-            var fist = Obj("PunchTrigger", x: -35, y: 1, z: -45);
-            fist.transform.rotation = Quaternion.Euler(60, 0, 0);
-            Add<TriggerBox>(fist, t => t.punches = Clips("punch", 2));
-            Add<AudioSource>(fist);
 
             for (int i = 1; i <= 2; i++) Add<Money>(Box(Obj("Money" + i, x: -35 - 5 * i, y: 1.2f, z: -45, tag: "Money"), 0.5f, 0.1f, 0.3f));
             Add<Rigidbody>(Box(Obj("DragBox", x: -50, y: 1, z: -45, tag: "DragObj"), 0.6f, 0.6f, 0.6f), r => r.isKinematic = true);
