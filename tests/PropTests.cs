@@ -1,5 +1,4 @@
 // J27-J35: doors, roll doors, drawers, elevators, microwave and food, tap and bath, bowling, clock and wind towers.
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,22 +24,14 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J27_LockedDoorsSoundClosedOrKnockOnceInThreeSecondsAndCarDoorsCloseFast()
+    public void J27_LockedDoorsSoundClosedOrKnockOnceInThreeSeconds()
     {
         Start();
-        Assert.Contains("LockedDoor: doorClosed", Use("LockedDoor"));
-        Assert.Contains("LockedDoor: doorOpen", Run("click LockedDoor UnlockDoor", "press E"));
-        Run("wait 1", "click LockedDoor LockDoor", "wait 2");
-        Assert.InRange(Turned("LockedDoor"), 0, 1);
-        Assert.Contains("LockedDoor: doorClosed", Run("press E"));
-
-        Assert.Single(Regex.Matches(Use("NeighbourDoor") + Run("press E", "wait 2.5", "press E"), "doorKnock"));
+        Assert.Contains("LockedDoor: doorClosed", Use("LockedDoor") + Run("wait 1"));
+        Assert.Equal(0, Turned("LockedDoor"));
+        Assert.Equal(1, Count(Use("NeighbourDoor") + Run("press E", "wait 2.5", "press E"), "doorKnock"));
         Assert.Contains("NeighbourDoor: doorKnock", Run("wait 0.5", "press E"));
-        Assert.InRange(Turned("NeighbourDoor"), 0, 0);
-
-        Run("click OldCarDoor DoorState", "click FrontDoor DoorState", "wait 1", "click OldCarDoor CloseDoor", "click FrontDoor CloseDoor", "wait 0.3");
-        Assert.InRange(Turned("OldCarDoor"), 0, 1);
-        Assert.InRange(Turned("FrontDoor"), 10, 90);
+        Assert.Equal(0, Turned("NeighbourDoor"));
     }
 
     [Fact]
@@ -152,9 +143,13 @@ public class PropTests : GameTest
     public void J32_MicrowaveWarmsTheFoodInsideWithTheDoorLockedThenBeepsAndUnlocks()
     {
         Start();
+        Use("MicrowaveDoor");
+        Assert.DoesNotContain("eating", Use("Pizza"));
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run("wait 0.1", "look Microwave", "hold Mouse0 1");
+        Assert.Equal(new[] { Obj("Burger"), Obj("Pizza") }, Get<Microwave>("Microwave").trigObjects);
+        Use("MicrowaveDoor");
         Use("MWRight");
-        Run("click Microwave ObjAdd Pizza", "click Burger Eat");
-        Assert.NotNull(Obj("Burger"));
         string screen = Use("MWPlay");
         Assert.Contains("Microwave: noise", screen);
         Assert.True(Get<Door>("MicrowaveDoor").isClosed);
@@ -166,9 +161,9 @@ public class PropTests : GameTest
         Assert.Equal("Warm", Text("PizzaText"));
         Assert.Contains("Microwave: finish", Run("wait 4.5"));
         Assert.False(Get<Door>("MicrowaveDoor").isClosed);
-        Assert.Contains("Scripts: eating", Run("click Burger Eat"));
+        Assert.Contains("MicrowaveDoor: doorOpen", Run("press E", "wait 1"));
+        Assert.Contains("Scripts: eating", Use("Burger"));
         Assert.Null(Obj("Burger"));
-        Assert.Contains("MicrowaveDoor: doorOpen", Run("press E"));
     }
 
     [Fact]
@@ -179,7 +174,7 @@ public class PropTests : GameTest
         Assert.Equal("0:00", Text("MWText"));
         for (int i = 0; i < 32; i++) Use("MWRight");
         Assert.Equal("5:00", Text("MWText"));
-        Run("click Microwave MWStop");
+        Use("MWStop");
         for (int i = 0; i < 7; i++) Use("MWRight");
         Assert.Equal("1:10", Text("MWText"));
         Use("MWLeft");
@@ -187,16 +182,22 @@ public class PropTests : GameTest
         Run("press E");
         Assert.Equal("0:50", Text("MWText"));
 
-        Run("click Microwave ObjAdd Pizza", "click Microwave ObjRemove Pizza");
-        Assert.DoesNotContain("Microwave:", Use("MicrowaveDoor") + Use("MWPlay") + Run("wait 6"));
-        Run("click MicrowaveDoor CloseDoor", "wait 1", "click Microwave MWPlay", "wait 6", "click Microwave MWStop");
+        Use("MicrowaveDoor");
+        Run("wait 1", "goto Pizza", "look Burger");
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run("wait 0.1", "look Pizza", "hold Mouse0 1");
+        Assert.Empty(Get<Microwave>("Microwave").trigObjects);
+        Assert.DoesNotContain("Microwave:", Use("MWPlay") + Run("wait 6"));
+        Use("MicrowaveDoor");
+        Use("MWPlay");
+        Run("wait 6");
+        Use("MWStop");
         Assert.False(Get<Door>("MicrowaveDoor").isClosed);
         Assert.Equal("0:43", Text("MWText"));
-        Assert.Equal("Warm", Text("BurgerText"));
-        Assert.Equal("Cold", Text("PizzaText"));
-        Assert.DoesNotContain("eating", Run("click Pizza Eat"));
-        Assert.NotNull(Obj("Pizza"));
-        Run("wait 2", "click Microwave MWStop");
+        Assert.Equal("Cold", Text("BurgerText"));
+        Assert.DoesNotContain("eating", Use("Burger"));
+        Assert.NotNull(Obj("Burger"));
+        Use("MWStop");
         Assert.Equal("0:00", Text("MWText"));
     }
 

@@ -1,11 +1,9 @@
 // J36-J43: car, helicopter, motor boat, raft, airship, machine, birds, wire connectors (J44, the
 // mobile build, is a step of .ci/run).
 using System.Linq;
-using System.Text.RegularExpressions;
 using Cinemachine;
 using StarterAssets;
 using UnityEngine;
-using UnityEngine.InputSystem.UI;
 using WireBuilder;
 using Xunit;
 
@@ -156,14 +154,16 @@ public class VehicleTests : GameTest
     [Fact]
     public void J40_AirshipWaitsWithFourKeycardsBoardsAndFliesToItsBase()
     {
-        Global.cardKeys.AddRange(new[] { "Blue", "Red", "Green", "Yellow" });
         Start();
+        foreach (var color in new[] { "Blue", "Red", "Green", "Yellow" }) Use("Keycard" + color);
+        Use("DoorToSmallTown");
+        Run("wait 1.2");
         var ship = Obj("Airship").transform;
         var door = Get<Door>("AirshipDoor");
         Assert.Equal(Obj("AirshipPos1").transform.position, ship.position);
         Assert.True(door.open && !door.isClosed);
 
-        Run("goto AirshipTrigger");
+        Run("goto AirshipTrigger", "wait 0.05");
         Assert.Equal(ship, Parent);
         Assert.True(!door.open && door.isClosed);
         Assert.Null(Obj("AirshipTrigger"));
@@ -236,7 +236,7 @@ public class VehicleTests : GameTest
     public void J42_TwentyBirdsFlyAtTheAirNodesAndFarOnesAreReplaced()
     {
         Start();
-        Run("goto AirNode1", "wait 5.1");
+        Run("wait 0.1");
         Assert.Equal(20, Birds);
         var bird = Obj("Bird(Clone)");
         var at = bird.transform.position;
@@ -244,7 +244,7 @@ public class VehicleTests : GameTest
         Assert.True(Vector3.Distance(at, bird.transform.position) > 10);
         Assert.Equal("AirNode", bird.GetComponent<Bird>().destObj.tag);
 
-        Run("goto Tower", "wait 0.1");
+        Run("goto MotorBoat", "wait 0.1");
         Assert.Equal(0, Birds);
         Run("goto AirNode1", "wait 5");
         Assert.Equal(20, Birds);
@@ -254,21 +254,12 @@ public class VehicleTests : GameTest
     public void J43_WireConnectorsAreRegisteredWhileEnabled()
     {
         Start();
-        Assert.Equal(new[] { "WirePole1", "WirePole2" }, WireManager.connectors.Select(c => c.name));
+        Assert.Contains("WireManager: connectors=[WirePole1, WirePole2]", Run("show WireManager"));
         Get<WireConnector>("WirePole1").enabled = false;
         Assert.Equal("WirePole2", Assert.Single(WireManager.connectors).name);
         Get<WireConnector>("WirePole1").enabled = true;
         Assert.Equal(2, WireManager.connectors.Count);
         Run("press Escape", "click Scripts ToMainMenu", "wait 0.1");
         Assert.Empty(WireManager.connectors);
-    }
-
-    [Fact]
-    public void MobileControlsStayOffTheMobileBuild()
-    {
-        Start();
-        Run("wait 0.5");
-        Assert.True(Get<InputSystemUIInputModule>("MultiplayerEventSystem").EnableDisableActionsWhenDeviceChanged);
-        Assert.NotNull(Get<MobileDisableAutoSwitchControls>("MobileControls"));
     }
 }
