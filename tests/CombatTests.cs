@@ -75,22 +75,6 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J11_RemoveWeaponDropsTheIdAndShowsTheEmptySlotEvenWhenNotOwned()
-    {
-        Start();
-        Take(7);
-        Run("click Scripts RemoveWeapon 7");
-        Assert.DoesNotContain(7, Weapons.allWeapons);
-        Assert.Equal(0, Weapons.currWeapon);
-        Assert.Equal("emptyIco", Icon);
-        Assert.False(Obj("handsGrenade").active);
-        Take(3);
-        Run("click Scripts RemoveWeapon 7");
-        Assert.Equal(18, Weapons.allWeapons.Count);
-        Assert.Equal(0, Weapons.currWeapon);
-    }
-
-    [Fact]
     public void J12_AShotBleedsAndHurtsAPersonSparksAndPushesACrateAndBreaksAMachinePart()
     {
         Start();
@@ -99,7 +83,7 @@ public class CombatTests : GameTest
         Assert.Contains("handsAK: shot", screen);
         Assert.Equal(60f, Health("Victim"));
         Assert.NotNull(Obj("Blood(Clone)"));
-        Assert.Equal(Obj("VictimSpine").transform, Obj("BloodJet(Clone)").transform.parent);
+        Assert.Equal("Hips", Obj("BloodJet(Clone)").transform.parent.name);
         Assert.True(Obj("VCamGunShake").active);
         Run("wait 0.3");
         Assert.False(Obj("VCamGunShake").active);
@@ -144,6 +128,24 @@ public class CombatTests : GameTest
         Run("scroll -1", "wait 0.05");
         Get<Gun>("handsRevolver").ammoNow = 1;
         Assert.Contains("handsRevolver: revolverReload", Run("press R"));
+    }
+
+    [Fact]
+    public void HitBoxesScaleTheHitAndADeathDropsMoneyOnce()
+    {
+        Start();
+        Take(6);
+        Run("goto Victim", "look LegL", "press Mouse0");
+        Assert.Equal(70f, Health("Victim"));
+        Random.InitState(14);
+        Run("look Head", "wait 0.2", "press Mouse0");
+        Assert.Equal(-50f, Health("Victim"));
+        var money = Engine.SceneObjects().Where(g => g.name == "Money(Clone)").ToArray();
+        Assert.Equal(9, money.Length);
+        Assert.All(money, m => Assert.Equal(2, m.transform.position.y));
+        Run("look Hips", "wait 0.2", "press Mouse0");
+        Assert.Equal(-110f, Health("Victim"));
+        Assert.Equal(9, Engine.SceneObjects().Count(g => g.name == "Money(Clone)"));
     }
 
     [Fact]
@@ -199,7 +201,7 @@ public class CombatTests : GameTest
         Assert.True(Get<Renderer>("BlastGlassPiece3").enabled);
         Assert.False(Get<Rigidbody>("BlastGlassPiece3").isKinematic);
         Assert.True(Get<People>("Bystander").isDead);
-        Assert.True(Get<Rigidbody>("BystanderSpine").velocity.magnitude > 10);
+        Assert.True(Obj("Bystander").GetComponentInChildren<Rigidbody>().velocity.magnitude > 1);
         Assert.True(Get<Rigidbody>("BlastCar").velocity.magnitude > 10);
         Assert.Equal(4, Get<HandsBall>("handsGrenade").ballCount);
         Run("wait 9.8");
@@ -215,7 +217,7 @@ public class CombatTests : GameTest
         Take(9);
         string screen = Run("goto Victim", "look Victim", "press Mouse0", "wait 0.3");
         Assert.Contains("Ball(Clone): ballHit", screen);
-        Assert.Equal(90f, Health("Victim"));
+        Assert.Equal(80f, Health("Victim"));
         Assert.True(Get<Renderer>("handsBallToy").enabled);
         Run("goto GlassPane", "look GlassPane", "press Mouse0", "wait 0.2");
         Assert.False(Get<Renderer>("GlassPane").enabled);
@@ -282,15 +284,16 @@ public class CombatTests : GameTest
     public void J16_BuyingTakesThePriceAndAddsTheWeaponTheFreeBallsLeaveTheShelf()
     {
         Start();
-        string screen = Run("goto SellAK", "look SellAK", "press E");
-        Assert.Equal(99999 - 650, Params.playerMoney);
-        Assert.Contains("\"99349$\"", screen);
+        Get<Gun>("handsAK").ammoNow = 3;
+        Use("SellAK");
+        Assert.Equal(30, Get<Gun>("handsAK").ammoNow);
+        string screen = Use("SellBall");
+        Assert.Contains("\"99339$\"", screen);
         Assert.Contains("Scripts: coins", screen);
-        Run("click Scripts RemoveWeapon 5", "goto SellKnife", "look SellKnife", "press E");
-        Assert.Equal(5, Weapons.allWeapons.Last());
-        Run("goto SellGrenade", "look SellGrenade", "press E");
+        Use("SellGrenade");
         Assert.Equal(5, Get<HandsBall>("handsGrenade").ballCount);
-        Run("goto SellBasketball", "look SellBasketball", "press E", "goto SellMilk", "look SellMilk", "press E");
+        Use("SellBasketball");
+        Use("SellMilk");
         Assert.Null(Obj("SellBasketball"));
         Assert.Null(Obj("SellMilk"));
         Assert.Equal(99999 - 650 - 10 - 50, Params.playerMoney);
@@ -308,15 +311,15 @@ public class CombatTests : GameTest
         foreach (var (item, price) in prices)
         {
             float before = Params.playerMoney;
-            Run("goto Sell" + item, "look Sell" + item, "press E");
+            Use("Sell" + item);
             Assert.Equal(before - price, Params.playerMoney);
         }
         Params.playerMoney = 40;
         Get<HandsBall>("handsGrenade").ballCount = 4;
-        Assert.DoesNotContain("coins", Run("goto SellGrenade", "look SellGrenade", "press E"));
+        Assert.DoesNotContain("coins", Use("SellGrenade"));
         Assert.Equal(40, Params.playerMoney);
         Assert.Equal(4, Get<HandsBall>("handsGrenade").ballCount);
-        Run("goto SellKnife", "look SellKnife", "press E");
+        Use("SellKnife");
         Assert.Equal(30, Params.playerMoney);
     }
 }

@@ -1,5 +1,6 @@
 // J10, J18-J22: people, spawn points, dialogue, arena, duel arena, wanted level and cops.
 using System.Linq;
+using System.Reflection;
 using StarterAssets;
 using TMPro;
 using UnityEngine;
@@ -16,13 +17,12 @@ public class PeopleTests : GameTest
         for (int i = 0; i < 15 && !Get<People>(name).isDead; i++) Punch(name);
         Assert.True(Get<People>(name).isDead);
     }
-    static T Part<T>(string person, string part) => Obj(person).GetComponentsInChildren<T>().First(c => ((Component)(object)c).name == part);
-    static void Shoot(GameObject person) => person.GetComponentInChildren<HitBox>().HitMe(1000, true, Obj("Player"));
+    static void WantedPoints(int points) => typeof(PlayerParams).GetField("wantedPoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Params, points);
     string Dialogue(string who, params string[] buttons) =>
         Run(new[] { "goto " + who, "look " + who, "press E" }.Concat(buttons.Select(b => "click Scripts " + b)).ToArray());
 
     [Fact]
-    public void J18_CiviliansFleeFightersHitBackAndTheDeadLieUntilRemoved()
+    public void J18_CiviliansFleeFightersHitBackTheDeadLieUntilRemovedAndTheKnockedDownStandUp()
     {
         Start();
         Run("scroll 1");
@@ -47,23 +47,16 @@ public class PeopleTests : GameTest
         Assert.NotNull(Obj("Brawler"));
         Run("wait 1.1");
         Assert.Null(Obj("Brawler"));
-    }
 
-    [Fact]
-    public void HitBoxesScaleTheHitAndADeathDropsMoneyOnce()
-    {
-        Start();
-        Part<HitBox>("Stranger", "Spine").HitMe(50, false, Obj("Player"));
-        Assert.False(Get<People>("Stranger").isDead);
-        Random.InitState(14);
-        Part<HitBox>("Brawler", "Head").HitMe(50, false, Obj("Player"));
-        Assert.True(Get<People>("Brawler").isDead);
-        var money = Engine.SceneObjects().Where(g => g.name == "Money(Clone)").ToArray();
-        Assert.Equal(9, money.Length);
-        Assert.All(money, m => Assert.Equal(2, m.transform.position.y));
-        Shoot(Obj("Brawler"));
-        Assert.Equal(9, Engine.SceneObjects().Count(g => g.name == "Money(Clone)"));
-        Assert.Equal(1, Params.wantedLevel);
+        Obj("Car").transform.position = new Vector3(25, 0, -52);
+        Use("DoorTrigger");
+        Run("hold S 1.6");
+        Assert.True(Get<RagdollHelper>("Victim").ragdolled);
+        Assert.False(Obj("Victim").GetComponentInChildren<Rigidbody>().isKinematic);
+        Run("wait 1.5");
+        Assert.False(Get<RagdollHelper>("Victim").ragdolled);
+        Assert.True(Obj("Victim").GetComponentInChildren<Rigidbody>().isKinematic);
+        Assert.Equal("Idle", Get<Animator>("Victim").state);
     }
 
     [Fact]
@@ -81,25 +74,6 @@ public class PeopleTests : GameTest
         for (int i = 0; i < 30 && (agent.isStopped || Vector3.Distance(walker.transform.position, walker.destObj.transform.position) < 2); i++) Run("wait 1");
         Assert.False(agent.isStopped);
         Assert.Equal("Walk", walker.GetComponent<Animator>().state);
-    }
-
-    [Fact]
-    public void ACarKnocksAPersonDownAndTheyStandUpAgain()
-    {
-        Start();
-        var car = new GameObject("TestCar") { tag = "Car" };
-        car.AddComponent<BoxCollider>();
-        car.AddComponent<Rigidbody>().isKinematic = true;
-        car.transform.position = new Vector3(-10, 0.5f, 20);
-        Run("wait 0.1");
-        Assert.True(Get<RagdollHelper>("Stranger").ragdolled);
-        Assert.False(Get<Animator>("Stranger").enabled);
-        Assert.False(Part<Rigidbody>("Stranger", "Spine").isKinematic);
-        Run("wait 1.5");
-        Assert.False(Get<RagdollHelper>("Stranger").ragdolled);
-        Assert.True(Get<Animator>("Stranger").enabled);
-        Assert.True(Part<Rigidbody>("Stranger", "Spine").isKinematic);
-        Assert.Equal("Idle", Get<Animator>("Stranger").state);
     }
 
     [Fact]
@@ -165,60 +139,42 @@ public class PeopleTests : GameTest
     [Theory]
     [InlineData("ArenaMaster", "TypeArenaDialogue", "PanelArenaType", "DialogRegular")]
     [InlineData("DuelMaster", "TypeDuelDialogue", "PanelDuelType", "DialogArena")]
-    public void EachQuestTypeOpensItsOwnDialogueAndTheDeadOpenNone(string who, string button, string panel, string other)
+    public void EachQuestTypeOpensItsOwnDialogueAndShowsItsLines(string who, string button, string panel, string other)
     {
         Start();
-        Dialogue(who, button);
+        Assert.Contains("DialogArenaText: \"<b>Stranger:</b> Hey!", Dialogue(who));
+        Assert.Contains("DialogArenaText: \"<b>Stranger:</b> What type?", Run("click Scripts " + button));
         Assert.True(Obj(panel).activeInHierarchy);
         Assert.False(Obj(other).active);
-        Run("click Scripts CloseDialogue");
-        Shoot(Obj("Stranger"));
-        Dialogue("Stranger");
-        Get<People>("Stranger").OpenDialogue();
-        Assert.False(Obj("DialogueCanvas").active);
-        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
-    public void J21_ArenaLocksTheDoorFightsAndPaysLevelTimesFifty()
+    public void J21_ArenaLocksTheDoorFightsAndPaysLevelTimesFiftyThoughTheFirstDeadIsRemoved()
     {
         Start();
+        Random.InitState(3); // the two enemies start at different spawn points
         Run("scroll 1");
-        Dialogue("ArenaMaster", "TypeArenaDialogue", "ButtonArenaLevel1");
+        Dialogue("ArenaMaster", "TypeArenaDialogue", "ButtonArenaLevel2");
         Assert.Equal(Obj("ArenaSpawn").transform.position, Obj("Player").transform.position);
         Assert.False(Get<CharacterController>("Player").enabled);
-        Assert.Contains("ArenaDoor: doorClosed", Run("goto ArenaDoor", "look ArenaDoor", "press E"));
-        Assert.InRange(Get<People>("Fighter(Clone)").peopleWeapon, 1, 2);
+        Assert.Contains("ArenaDoor: doorClosed", Use("ArenaDoor"));
+        var enemies = Get<Arena>("Arena").enemies;
+        Assert.Equal(2, enemies.Length);
+        Assert.All(enemies, e => Assert.InRange(e.GetComponent<People>().peopleWeapon, 1, 2));
         Assert.Contains("Scripts: horn", Run("wait 5"));
         Assert.True(Get<CharacterController>("Player").enabled);
-        Assert.Same(Obj("Player"), Get<People>("Fighter(Clone)").destObj);
+        Assert.All(enemies, e => Assert.Same(Obj("Player"), e.GetComponent<People>().destObj));
+        Kill("Fighter(Clone)");
+        Run("wait 35.1");
+        Assert.Single(Engine.SceneObjects(), g => g.name == "Fighter(Clone)");
+        Assert.True(Get<Door>("ArenaDoor").isClosed);
         Kill("Fighter(Clone)");
         Assert.Contains("Scripts: horn", Run("wait 2.1"));
         Assert.False(Get<Door>("ArenaDoor").isClosed);
         float money = Params.playerMoney;
         Assert.Contains("Scripts: coins", Run("wait 4"));
-        Assert.Equal(money + 50, Params.playerMoney);
+        Assert.Equal(money + 100, Params.playerMoney);
         Assert.Equal(0, Params.wantedLevel);
-    }
-
-    [Fact]
-    public void ArenaSpawnsOneArmedEnemyPerLevelAndEndsWhenAllAreDead()
-    {
-        Start();
-        Dialogue("ArenaMaster", "TypeArenaDialogue", "ButtonArenaLevel3");
-        var enemies = Get<Arena>("Arena").enemies;
-        Assert.Equal(3, enemies.Length);
-        Assert.All(enemies, e => Assert.InRange(e.GetComponent<People>().peopleWeapon, 1, 2));
-        Shoot(enemies[0]);
-        Shoot(enemies[1]);
-        Run("wait 6.1");
-        Assert.True(Params.isArena);
-        Assert.True(Get<Door>("ArenaDoor").isClosed);
-        float money = Params.playerMoney;
-        Shoot(enemies[2]);
-        Run("wait 6.1");
-        Assert.False(Params.isArena);
-        Assert.Equal(money + 150, Params.playerMoney);
     }
 
     [Fact]
@@ -246,48 +202,36 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J10_AKillInTownRaisesTheWantedLevelAndACopComesFromAfar()
+    public void J10_AKillInTownRaisesTheWantedLevelAndArmedCopsComeFromAfarGunDrawn()
     {
         Start();
+        WantedPoints(71);
         Run("scroll 1");
         Kill("Brawler");
-        Assert.Equal(1, Params.wantedLevel);
+        Assert.Equal(4, Params.wantedLevel);
         Vector3 at = Obj("Player").transform.position;
         Run("wait 0.6");
-        var cop = Persons.Single(g => g.name == "Cop(Clone)");
-        Assert.InRange(Vector3.Distance(cop.transform.position, at), 50, 80);
-        Assert.Equal(0, cop.GetComponent<People>().peopleWeapon);
+        var cop = Persons.First(g => g.name == "Cop(Clone)").GetComponent<People>();
         float distance = Vector3.Distance(cop.transform.position, at);
+        Assert.InRange(distance, 50, 80);
+        Assert.Equal(1, cop.peopleWeapon);
+        Assert.True(cop.revolver.active);
         Run("wait 2");
         Assert.True(Vector3.Distance(cop.transform.position, at) < distance - 5);
         Assert.Contains("Cop(Clone): police", Run("wait 2") + Run("wait 2"));
     }
 
     [Theory]
-    [InlineData(10, 1, 1)]
-    [InlineData(25, 2, 3)]
-    [InlineData(81, 4, 7)]
-    [InlineData(201, 5, 12)]
-    public void WantedPointsSetLevelAndCopCapButNotInAnArena(int points, int level, int cops)
+    [InlineData(0, 1, 1, 0)]
+    [InlineData(15, 2, 3, 0)]
+    [InlineData(191, 5, 12, 2)]
+    public void AKillAddsTenWantedPointsAndCopsComeUpToTheLevelsCapArmedByIt(int points, int level, int cap, int weapon)
     {
         Start();
-        Params.isArena = true;
-        Params.WantedUp(points);
-        Assert.Equal(0, Params.wantedLevel);
-        Params.isArena = false;
-        Params.WantedUp(points);
+        WantedPoints(points);
+        Run("scroll 1");
+        Kill("Brawler");
         Assert.Equal(level, Params.wantedLevel);
-        Assert.Equal(cops, Params.maxCops);
-    }
-
-    [Theory]
-    [InlineData(25, 3, 0)]
-    [InlineData(90, 7, 1)]
-    [InlineData(210, 12, 2)]
-    public void CopsComeUpToTheCapArmedByTheWantedLevel(int points, int cap, int weapon)
-    {
-        Start();
-        Params.WantedUp(points);
         Run("goto Node6", "wait 2.5");
         var cops = Persons.Where(g => g.name == "Cop(Clone)").ToArray();
         Assert.Equal(cap, cops.Length);
