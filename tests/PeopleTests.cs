@@ -48,15 +48,14 @@ public class PeopleTests : GameTest
         Run("wait 1.1");
         Assert.Null(Obj("Brawler"));
 
-        Obj("Car").transform.position = new Vector3(25, 0, -52);
         Use("DoorTrigger");
-        Run("hold S 1.6");
-        Assert.True(Get<RagdollHelper>("Victim").ragdolled);
-        Assert.False(Obj("Victim").GetComponentInChildren<Rigidbody>().isKinematic);
+        Run("hold S 5");
+        Assert.True(Get<RagdollHelper>("Pedestrian").ragdolled);
+        Assert.False(Obj("Pedestrian").GetComponentInChildren<Rigidbody>().isKinematic);
         Run("wait 1.5");
-        Assert.False(Get<RagdollHelper>("Victim").ragdolled);
-        Assert.True(Obj("Victim").GetComponentInChildren<Rigidbody>().isKinematic);
-        Assert.Equal("Idle", Get<Animator>("Victim").state);
+        Assert.False(Get<RagdollHelper>("Pedestrian").ragdolled);
+        Assert.True(Obj("Pedestrian").GetComponentInChildren<Rigidbody>().isKinematic);
+        Assert.Equal("Idle", Get<Animator>("Pedestrian").state);
     }
 
     [Fact]
