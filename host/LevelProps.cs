@@ -19,15 +19,14 @@ namespace Host
                 return g;
             }
 
-            GameObject Door(string name, float z, string tag = "Door", bool closed = false, bool knocking = false)
+            GameObject Door(string name, float z, bool closed = false, bool knocking = false)
             {
-                var d = Box(Obj(name, null, -130, 0, z, tag), 0.1f, 2, 1);
+                var d = Box(Obj(name, null, -130, 0, z, "Door"), 0.1f, 2, 1);
                 d.GetComponent<BoxCollider>().center = new Vector3(0, 1, 0);
                 AddDoor(d, x =>
                 {
-                    x.openYAngle = tag == "Door" ? 90 : 60;
                     x.isClosed = closed; x.isKnocking = knocking;
-                    if (tag == "Door") { x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f); }
+                    x.bunkerHandle = Obj(name + "Handle", d, 0.06f, 1, 0.4f); x.bunkerHandle2 = Obj(name + "Handle2", d, -0.06f, 1, 0.4f);
                 });
                 return d;
             }
@@ -51,11 +50,10 @@ namespace Host
                 return b;
             }
 
-            // J27 doors: a plain one with handles, a neighbour's that knocks, a locked one, a car door.
+            // J27 doors: a plain one with handles, a neighbour's that knocks, a locked one.
             Door("FrontDoor", -40);
             Door("NeighbourDoor", -37, closed: true, knocking: true);
             Door("LockedDoor", -34, closed: true);
-            Door("OldCarDoor", -31, "CarDoor");
 
             // J28 a double roll door and the passage trigger in front of it; a crate beside it.
             Add<RollDoorTrigger>(Box(Obj("RollDoorTrigger", x: -132, y: 1, z: -25), 3, 2, 3, true), t =>

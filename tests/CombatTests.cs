@@ -217,7 +217,7 @@ public class CombatTests : GameTest
         Take(9);
         string screen = Run("goto Victim", "look Victim", "press Mouse0", "wait 0.3");
         Assert.Contains("Ball(Clone): ballHit", screen);
-        Assert.InRange(Health("Victim"), 80f, 95f);
+        Assert.Equal(85f, Health("Victim"));
         Assert.True(Get<Renderer>("handsBallToy").enabled);
         Run("goto GlassPane", "look GlassPane", "press Mouse0", "wait 0.2");
         Assert.False(Get<Renderer>("GlassPane").enabled);
