@@ -93,8 +93,7 @@ public class Airship : MonoBehaviour
 
             if (Vector3.Distance(transform.position, pos3.position) < 0.2f)
             {
-                // moveToPos2 is never cleared, so EndMoving runs again on every frame while the
-                // ship stays within 0.2 units.
+                moveToPos2 = false;
                 EndMoving();
             }
         }

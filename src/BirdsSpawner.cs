@@ -40,10 +40,11 @@ public class BirdsSpawner : MonoBehaviour
     {
         while (k < airNodes.Length)
         {
-            // A node qualifies when it is between 10 and 3000 units from the player. A call that
-            // scans to the end without finding one resets k and spawns nothing.
+            // A node qualifies when it is between 10 and 200 units from the player, within the
+            // distance past which a bird removes itself. A call that scans to the end without
+            // finding one resets k and spawns nothing.
             if (Vector3.Distance(airNodes[k].transform.position, player.transform.position) > 10 &&
-                Vector3.Distance(airNodes[k].transform.position, player.transform.position) < 3000
+                Vector3.Distance(airNodes[k].transform.position, player.transform.position) < 200
                 )
             {
                 Instantiate(bird, airNodes[k].transform.position, transform.rotation);

@@ -90,6 +90,7 @@ public class Gun : MonoBehaviour
         {
             if (ammoNow > 0)
             {
+                ammoNow--;
                 StartCoroutine(ShotAnim());
                 GetComponent<AudioSource>().PlayOneShot(shot, 1f);
                 gameScripts.GetComponent<PlayerParams>().GunShake();
@@ -154,6 +155,7 @@ public class Gun : MonoBehaviour
         while (ammoAll > 0 && ammoNow < ammoNowMax)
         {
             ammoNow += 1;
+            ammoAll -= 1;
         }
         GetComponent<Animator>().SetBool("isReload", false);
         weapMode = 0;

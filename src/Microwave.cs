@@ -43,7 +43,7 @@ public class Microwave : MonoBehaviour
                     GetComponent<AudioSource>().PlayOneShot(finish, 1f);
                     door.GetComponent<Door>().isClosed = false;
                 }else{
-                    seconds = 60;
+                    seconds += 60;
                     minutes--;
                 }
             }

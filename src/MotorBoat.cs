@@ -181,6 +181,9 @@ public class MotorBoat : MonoBehaviour
     public void GetOutOfBoat()
     {
         isInBoat = false;
+        idleAudio.Play();
+        driveAudio.Stop();
+        foam.active = false;
         gameScripts.GetComponent<PlayerParams>().isInCar = false;
         gameScripts.GetComponent<Weapons>().ChangeWeapon(0);
         player.transform.position = playerSpawn.transform.position;

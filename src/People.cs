@@ -121,7 +121,7 @@ public class People : MonoBehaviour
 
         if (peopleMode == 3) //----------------------RunToMe
         {
-            if (!isFallen)
+            if (!isFallen && destObj != null)
             {
                 if (!isDead)
                 {
@@ -150,7 +150,7 @@ public class People : MonoBehaviour
 
         if (peopleMode == 4) //-----------------------HitMe  
         {
-            if (!isFallen)
+            if (!isFallen && destObj != null)
             {
 
                 transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(destObj.transform.position - transform.position), 4 * Time.deltaTime);

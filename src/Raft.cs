@@ -85,7 +85,7 @@ public class Raft : MonoBehaviour
             else {
                 isLeftPaddle = true;
             }
-            targetRatation = Quaternion.Euler(transform.rotation.eulerAngles.x, transform.rotation.eulerAngles.y + angle, transform.rotation.eulerAngles.z);
+            targetRatation = Quaternion.Euler(targetRatation.eulerAngles.x, targetRatation.eulerAngles.y + angle, targetRatation.eulerAngles.z);
             isStraight = !isStraight;
             FreezePlayer();
         }

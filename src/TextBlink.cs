@@ -88,6 +88,7 @@ public class TextBlink : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         if (Application.loadedLevelName != "MainMenu")
         {
             GetComponent<TMP_Text>().fontSharedMaterial = regular;
+            GetComponent<TMP_Text>().characterSpacing = 0;
             isOnText = false;
         }
     }

@@ -21,7 +21,7 @@ public class TriggerBox : MonoBehaviour
     {
         int layer_mask = 0;
         layer_mask = ~layer_mask;
-        RaycastHit[] hitColliders = Physics.SphereCastAll(transform.position, 1, transform.position, 0.1f, layer_mask);
+        RaycastHit[] hitColliders = Physics.SphereCastAll(transform.position, 1, direction, 0.1f, layer_mask);
 
 
 

@@ -101,6 +101,7 @@ public class CombatTests : GameTest
         Take(3);
         int shots = Count(Run("hold Mouse0 1"), "handsAK: shot");
         Assert.InRange(shots, 8, 10);
+        Assert.Equal(30 - shots, Get<Gun>("handsAK").ammoNow);
         Run("scroll 3", "wait 0.2");
         Assert.Equal(1, Count(Run("hold Mouse0 1"), "handsPistol: shot"));
         Assert.Equal(1, Count(Run("press Mouse0", "press Mouse0"), "handsPistol: shot"));
@@ -119,7 +120,7 @@ public class CombatTests : GameTest
         string screen = Run("press R");
         Assert.Contains("handsAK: magazineOut", screen);
         Assert.Contains("handsAK: magazineIn", screen);
-        Assert.Equal(30, ak.ammoNow);
+        Assert.Equal((30, 124), (ak.ammoNow, ak.ammoAll));
         Assert.False(Get<Animator>("handsAK").GetBool("isReload"));
         ak.ammoNow = 0;
         screen = Run("press Mouse0");

@@ -248,6 +248,10 @@ public class VehicleTests : GameTest
         Assert.Equal(0, Birds);
         Run("goto AirNode1", "wait 5");
         Assert.Equal(20, Birds);
+        Run("goto WindTower1"); // half the nodes lie past 200 units: no bird is spawned there to go at once
+        for (int left = Birds, i = 0; i < 400 && Birds <= left; i++) Run("wait 0.01");
+        var player = Obj("Player").transform.position;
+        Assert.All(Engine.SceneObjects().Where(g => g.name == "Bird(Clone)"), b => Assert.InRange(Vector3.Distance(b.transform.position, player), 0, 200));
     }
 
     [Fact]
