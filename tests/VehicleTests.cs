@@ -1,5 +1,6 @@
 // J36-J43: car, helicopter, motor boat, raft, airship, machine, birds, wire connectors (J44, the
 // mobile build, is a step of .ci/run).
+using System.Collections.Generic;
 using System.Linq;
 using Cinemachine;
 using StarterAssets;
@@ -12,7 +13,8 @@ public class VehicleTests : GameTest
     static Transform Parent => Obj("Player").transform.parent;
     static bool Controls => Get<FirstPersonController>("Player").enabled && Get<CharacterController>("Player").enabled && Get<Toggler>("MainCamera").enabled;
     static CinemachineFreeLook CarCam => Get<CinemachineFreeLook>("CarCamera");
-    static int Birds => Engine.SceneObjects().Count(g => g.name == "Bird(Clone)");
+    static IEnumerable<GameObject> BirdObjects => Engine.SceneObjects().Where(g => g.name == "Bird(Clone)");
+    static int Birds => BirdObjects.Count();
 
     [Fact]
     public void J36_CarGetInDriveHitAndGetOut()
@@ -249,9 +251,9 @@ public class VehicleTests : GameTest
         Run("goto AirNode1", "wait 5");
         Assert.Equal(20, Birds);
         Run("goto WindTower1"); // half the nodes lie past 200 units: no bird is spawned there to go at once
-        for (int left = Birds, i = 0; i < 400 && Birds <= left; i++) Run("wait 0.01");
+        for (int left = Birds, i = 0; i < 400 && Birds <= left; i++) game.Run("wait 0.01");
         var player = Obj("Player").transform.position;
-        Assert.All(Engine.SceneObjects().Where(g => g.name == "Bird(Clone)"), b => Assert.InRange(Vector3.Distance(b.transform.position, player), 0, 200));
+        Assert.All(BirdObjects, b => Assert.InRange(Vector3.Distance(b.transform.position, player), 0, 200));
     }
 
     [Fact]
