@@ -17,7 +17,7 @@ public class BaseElevator : MonoBehaviour
     public GameObject callButton2;
     private Vector3 pos1;
     private Vector3 pos2;
-    private bool isOperaing;
+    private bool isOperating;
     private bool isMoving;
     private int toFloor = 1;
 
@@ -68,7 +68,7 @@ public class BaseElevator : MonoBehaviour
     /// </summary>
     public void MoveToFloor(int floor)
     {
-        isOperaing = true;
+        isOperating = true;
         CloseDoors();
         toFloor = floor;
         // Parenting keeps the player on the cabin floor while its local position changes.

@@ -28,7 +28,7 @@ public class BirdsSpawner : MonoBehaviour
             isSpawnTimer = true;
             // The count is read once, so decrements inside the loop don't shorten it: a value of
             // 20 at start gives 20 calls.
-            for (int k = maxBirds, i = 0; i < k; i++)
+            for (int count = maxBirds, i = 0; i < count; i++)
             {
                 SpawnBird();
             }

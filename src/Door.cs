@@ -20,7 +20,7 @@ public class Door : MonoBehaviour
     public GameObject bunkerHandle2;
     public bool isClosed;
     public bool isKnocking;
-    bool isKnickTimer;
+    bool isKnockTimer;
     public bool isForHit;
 
     Quaternion startDoorRot;
@@ -51,9 +51,9 @@ public class Door : MonoBehaviour
         }
         else if (isKnocking)
         {
-            if (!isKnickTimer)
+            if (!isKnockTimer)
             {
-                isKnickTimer = true;
+                isKnockTimer = true;
                 StartCoroutine(KnockingTimer());
                 GetComponent<AudioSource>().PlayOneShot(doorKnock, 0.35f);
             }
@@ -124,6 +124,6 @@ public class Door : MonoBehaviour
     IEnumerator KnockingTimer()
     {
         yield return new WaitForSeconds(3f);
-        isKnickTimer = false;
+        isKnockTimer = false;
     }
 }

@@ -17,7 +17,7 @@ public class Elevator : MonoBehaviour
     public List<GameObject> objInElevator;
     public int currFloor = 1;
 
-    private bool isOperaing;
+    private bool isOperating;
     private bool isPlayer;
 
     public AudioClip elevatorBell;
@@ -34,9 +34,9 @@ public class Elevator : MonoBehaviour
 
     public void MoveToFloor(int floor)
     {
-        if (isOperaing == false)
+        if (isOperating == false)
         {
-            isOperaing = true;
+            isOperating = true;
             StartCoroutine(StartMoveToFloor(floor));
         }
     }
@@ -104,7 +104,7 @@ public class Elevator : MonoBehaviour
                 callButton12.GetComponent<ElevatorCallButton>().OpenDoors();
                 break;
         }
-        isOperaing = false;
+        isOperating = false;
         yield return new WaitForSeconds(7);
         elevatorDoor1.GetComponent<RollDoor>().CloseDoor();
         elevatorDoor2.GetComponent<RollDoor>().CloseDoor();

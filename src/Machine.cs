@@ -10,7 +10,7 @@ public class Machine : MonoBehaviour
 
 	private int partCount = 5;
 
-	private bool isOperaing = true;
+	private bool isOperating = true;
 
 	public GameObject vCamEnd;
     public GameObject rotPart;
@@ -28,13 +28,13 @@ public class Machine : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if(isOperaing == true){
+		if(isOperating == true){
             rotPart.transform.Rotate(Vector3.forward * 100 * Time.deltaTime);
 
 			if(partCount == 0){
                 Global.isPassed = true;
 				EndMovie();
-				isOperaing = false;
+				isOperating = false;
 			}
 		}
 

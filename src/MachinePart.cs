@@ -12,7 +12,7 @@ public class MachinePart : MonoBehaviour
 	private Vector3 pos1;
 	private Vector3 pos2;
 
-	private bool isOperaing;
+	private bool isOperating;
 	private bool moveToPos1;
 
 	public AudioClip whoosh;
@@ -29,7 +29,7 @@ public class MachinePart : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if(isOperaing == true){
+		if(isOperating == true){
 			if(moveToPos1 == true){
 				transform.localPosition = Vector3.MoveTowards(transform.localPosition, pos1, 1 * Time.deltaTime);
 				if(transform.localPosition == pos1){
@@ -54,7 +54,7 @@ public class MachinePart : MonoBehaviour
 
 	IEnumerator StartMachine(){
 		yield return new WaitForSeconds(Random.Range(0f, 2f));
-		isOperaing = true;
+		isOperating = true;
 	}
 
 	public void GetHit(float hitPower){
@@ -62,7 +62,7 @@ public class MachinePart : MonoBehaviour
 	}
 
 	void Destroy(){
-		isOperaing = false;
+		isOperating = false;
 		machine.GetComponent<Machine>().PartDestroy();
 		smoke.active = true;
 	}

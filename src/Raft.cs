@@ -15,7 +15,7 @@ public class Raft : MonoBehaviour
     public GameObject leftPaddle;
     private int farSteps;
     private float newY;
-    private Quaternion targetRatation;
+    private Quaternion targetRotation;
     private Quaternion rPaddleTargetRot;
     private Quaternion lPaddleTargetRot;
     private Vector3 endPos;
@@ -32,7 +32,7 @@ public class Raft : MonoBehaviour
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player");
-        targetRatation = transform.rotation;
+        targetRotation = transform.rotation;
         targetEulerAngles = transform.eulerAngles;
         rPaddleTargetRot = rightPaddle.transform.localRotation;
         lPaddleTargetRot = leftPaddle.transform.localRotation;
@@ -42,9 +42,9 @@ public class Raft : MonoBehaviour
     void Update() {
         // Lerp by deltaTime * 2 closes a share of the remaining gap each frame. The raft therefore
         // slows near the target, and arrival is judged by the 0.05-unit and 3-degree thresholds.
-        transform.rotation = Quaternion.Lerp(transform.rotation, targetRatation, Time.deltaTime * 2);
+        transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * 2);
         transform.position = Vector3.Lerp(transform.position, endPos, Time.deltaTime * 2);
-        if(isBlow == false && Vector3.Distance(transform.position, endPos) < 0.05f && Quaternion.Angle(transform.rotation, targetRatation) < 3) {
+        if(isBlow == false && Vector3.Distance(transform.position, endPos) < 0.05f && Quaternion.Angle(transform.rotation, targetRotation) < 3) {
             UnfreezePlayer();
             isBlow = true;
         }
@@ -85,7 +85,7 @@ public class Raft : MonoBehaviour
             else {
                 isLeftPaddle = true;
             }
-            targetRatation = Quaternion.Euler(targetRatation.eulerAngles.x, targetRatation.eulerAngles.y + angle, targetRatation.eulerAngles.z);
+            targetRotation = Quaternion.Euler(targetRotation.eulerAngles.x, targetRotation.eulerAngles.y + angle, targetRotation.eulerAngles.z);
             isStraight = !isStraight;
             FreezePlayer();
         }

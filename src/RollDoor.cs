@@ -1,6 +1,6 @@
 /*
  * Slides this object between its start local position and that position plus the offsets, at speed
- * units per second. The open flag, set by OpenDoor, CloseDoor and DoorState, picks which end it
+ * units per second. The closed flag, set by OpenDoor, CloseDoor and DoorState, picks which end it
  * heads for.
  */
 using UnityEngine;
@@ -10,7 +10,7 @@ public class RollDoor : MonoBehaviour {
     /// Starting true keeps the door at its start position, and false sends it toward the offset
     /// position.
     /// </summary>
-    private bool open = true;
+    private bool closed = true;
     private Vector3 startPos;
     private Vector3 endPos;
     public float xOffset;
@@ -24,7 +24,7 @@ public class RollDoor : MonoBehaviour {
     }
 
     void Update() {
-        if(!open ) { // штора открывается
+        if(!closed ) { // штора открывается
             transform.localPosition = Vector3.MoveTowards(transform.localPosition, endPos, Time.deltaTime * speed);
         }
         else { // штора закрывается
@@ -33,14 +33,14 @@ public class RollDoor : MonoBehaviour {
     }
 
     public void DoorState() {
-        open = !open;
+        closed = !closed;
     }
 
     public void OpenDoor() {
-        open = false;
+        closed = false;
     }
 
     public void CloseDoor() {
-        open = true;
+        closed = true;
     }
 }
