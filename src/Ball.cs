@@ -185,9 +185,6 @@ public class Ball : MonoBehaviour
                         r.isKinematic = false;
                     }
                     
-                    MeshCollider[] meshCol = colliders[k].collider.gameObject.transform.parent.GetComponentsInChildren<MeshCollider>();
-                    Transform[] t = colliders[k].collider.gameObject.transform.parent.GetComponentsInChildren<Transform>();
-                    
                     if (colliders[k].collider.gameObject.transform.parent.transform.parent.GetComponent<Renderer>())
                     {
                         colliders[k].collider.gameObject.transform.parent.transform.parent.GetComponent<Renderer>().enabled = false;

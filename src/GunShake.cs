@@ -54,7 +54,6 @@ public class GunShake : MonoBehaviour
     IEnumerator PosToInit()
     {
         isToInit = true;
-        Vector3 localPos = gameObject.transform.localPosition;
         float a = 0;
         while (gameObject.transform.localPosition != initPos)
         {

@@ -44,17 +44,16 @@ public class Hand : MonoBehaviour
 
     public void PeopleHit()
     {
-        Ray gunRay = new Ray(mainCamera.transform.position, mainCamera.transform.TransformDirection(Vector3.forward) * 2);
-        if (Physics.SphereCast(mainCamera.transform.position, 0.5f, mainCamera.transform.TransformDirection(Vector3.forward) * 2, out RaycastHit gunHit, 2))
+        if (Physics.SphereCast(mainCamera.transform.position, 0.5f, mainCamera.transform.TransformDirection(Vector3.forward) * 2, out RaycastHit hit, 2))
         {
-            if (gunHit.transform.GetComponent<HitBox>())
+            if (hit.transform.GetComponent<HitBox>())
             {
                 if (isKnife == true)
                 {
-                    Instantiate(blood, gunHit.point, Quaternion.Euler(270, 0, 0));
-                    Instantiate(bloodJet, gunHit.point, Quaternion.LookRotation(gunHit.normal)).transform.parent = gunHit.transform;
+                    Instantiate(blood, hit.point, Quaternion.Euler(270, 0, 0));
+                    Instantiate(bloodJet, hit.point, Quaternion.LookRotation(hit.normal)).transform.parent = hit.transform;
                 }
-                gunHit.transform.GetComponent<HitBox>().HitMe(damage, false, player);
+                hit.transform.GetComponent<HitBox>().HitMe(damage, false, player);
                 isHitted = true;
             }
         }

@@ -48,7 +48,7 @@ public class HandsBall : MonoBehaviour
     }
 
     void DropToy(){
-        Instantiate(newToy, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z), mainCamera.transform.rotation);
+        Instantiate(newToy, gameObject.transform.position, mainCamera.transform.rotation);
         handsToy.GetComponent<Renderer>().enabled = false;
 
         if(ballCount <= 0){

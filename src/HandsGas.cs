@@ -46,7 +46,6 @@ public class HandsGas : MonoBehaviour
     }
 
     public void GasHit(){
-        Ray ray = new Ray(mainCamera.transform.position, mainCamera.transform.TransformDirection(Vector3.forward) * 2);
         GetComponent<AudioSource>().PlayOneShot(jet, 2f);
         if(isJet == false){
             isJet = true;
