@@ -1,4 +1,4 @@
-// The level's part for weapons and combat (J11-J16): the hands' prefabs and animation event tables,
+// The level's part for weapons and combat: the hands' prefabs and animation event tables,
 // a person to hit (built as the people are), a crate, a wall, a machine part, glass panes, a blast
 // yard (door, box, bricks, glass, a bystander, a car) and a shelf of weapons for sale, in the
 // region x 20..60, z -80..-40.

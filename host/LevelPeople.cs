@@ -1,4 +1,4 @@
-// The level's people (J10, J18-J22): the civilian, fighter and cop prefabs with their hitboxes,
+// The level's people: the civilian, fighter and cop prefabs with their hitboxes,
 // trigger boxes, weapons and animation events, the money prefab, the people in town, the nodes
 // they walk between, the spawn points, the Spawner's prefabs, the dialogue buttons, the arena and
 // the duel arena.

@@ -1,4 +1,4 @@
-// The level's part for the player's own jobs (J6-J9, J17, J23-J26): the walk settings, the hands'
+// The level's part for the player's own jobs: the walk settings, the hands'
 // bob, a push crate, a wall, money, drag objects, pickups, keycards, level doors and
 // triggers, and the old ship door, in the region x -60..-20, z -80..-40, on a floor.
 using UnityEngine;

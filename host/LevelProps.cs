@@ -1,4 +1,4 @@
-// The level's props (jobs J27-J35): doors, roll doors, drawers, the two elevators, the microwave
+// The level's props: doors, roll doors, drawers, the two elevators, the microwave
 // and food, the tap and bath, the bowling lane and the ambient clock and wind towers. They stand in
 // the region x = -200..-120, facing +x, so that the player walks up to them from the town.
 using UnityEngine;
@@ -50,17 +50,17 @@ namespace Host
                 return b;
             }
 
-            // J27 doors: a plain one with handles, a neighbour's that knocks, a locked one.
+            // Doors: a plain one with handles, a neighbour's that knocks, a locked one.
             Door("FrontDoor", -40);
             Door("NeighbourDoor", -37, closed: true, knocking: true);
             Door("LockedDoor", -34, closed: true);
 
-            // J28 a double roll door and the passage trigger in front of it; a crate beside it.
+            // A double roll door and the passage trigger in front of it; a crate beside it.
             Add<RollDoorTrigger>(Box(Obj("RollDoorTrigger", x: -132, y: 1, z: -25), 3, 2, 3, true), t =>
                 t.rollDoors = new[] { RollDoor("RollDoorLeft", null, -133.6f, 1, -25.5f, -1), RollDoor("RollDoorRight", null, -133.6f, 1, -24.5f, 1) });
             Add<Rigidbody>(Box(Obj("RollCrate", x: -132, y: 0.5f, z: -29, tag: "DragObj"), 0.8f, 0.8f, 0.8f));
 
-            // J29 two drawers of a chest, sliding out toward the room (+x).
+            // Two drawers of a chest, sliding out toward the room (+x).
             foreach (var (n, z) in new[] { ("Drawer1", -15.4f), ("Drawer2", -14.6f) })
             {
                 var d = Prop(n, null, -130, 0.8f, z, 0.4f, 0.2f, 0.6f, "Drawer");
@@ -68,7 +68,7 @@ namespace Host
                 Add<Drawer>(d, x => { x.xOffset = 0.4f; x.drawerSnd = Clip("drawer"); });
             }
 
-            // J30 an elevator between floor 1 and floor 2 (7.253 up): the cabin is the trigger that
+            // An elevator between floor 1 and floor 2 (7.253 up): the cabin is the trigger that
             // counts the player and the objects in it; each floor has shaft doors and a call button.
             var shaft = Obj("ElevatorShaft", x: -135, y: 0, z: 0);
             var cabin = Prop("Elevator", shaft, 0, 0, 0, 3, 2.5f, 3, trigger: true);
@@ -87,7 +87,7 @@ namespace Host
                 e.callButton12 = CallButton("CallButton2", shaft, 7.253f, cabin, 2);
             });
 
-            // J31 the two-stop elevator: floor 1 at the shaft's origin, floor 10 at 1.55254 up.
+            // The two-stop elevator: floor 1 at the shaft's origin, floor 10 at 1.55254 up.
             var shaft2 = Obj("BaseElevatorShaft", x: -135, y: 0, z: 15);
             var cabin2 = Obj("BaseElevator", shaft2);
             Add<BaseElevator>(cabin2, e =>
@@ -101,7 +101,7 @@ namespace Host
                 e.callButton2 = CallButton("BaseCallButton10", shaft2, 1.55254f, cabin2, 10);
             });
 
-            // J32 the microwave: its inside a trigger that rays pass (layer 2), door, four buttons in
+            // The microwave: its inside a trigger that rays pass (layer 2), door, four buttons in
             // a column, the time text; a burger inside and a pizza beside it, each with its
             // Cold/Warm label, that can be dragged.
             var mw = Add<AudioSource>(Box(Obj("Microwave", x: -130.3f, y: 1, z: 30), 0.4f, 0.3f, 0.5f, true)).gameObject;
@@ -132,7 +132,7 @@ namespace Host
                 Add<Food>(food, f => { f.textObj = Add<Text>(Obj(n + "Text", food), t => t.text = "Cold").gameObject; f.eating = Clip("eating"); });
             }
 
-            // J33 the bath with its water (which the tap raises) and the seat's camera position, and
+            // The bath with its water (which the tap raises) and the seat's camera position, and
             // the tap at its foot; the seat looks down the bath (+z).
             var bath = Box(Obj("Bath", x: -131, y: 0.3f, z: 42), 0.8f, 0.6f, 1.8f);
             var water = Obj("BathWater", bath);
@@ -141,7 +141,7 @@ namespace Host
             Add<WaterTap>(tap, t => { t.waterJet = Obj("WaterJet", tap); t.bathWater = water; t.waterTap = Clip("waterTap"); t.isBath = true; });
             bath.GetComponent<Bath>().waterTap = tap;
 
-            // J34 the bowling terminal, its lane behind it (-x) with three pins and the ball.
+            // The bowling terminal, its lane behind it (-x) with three pins and the ball.
             Add<Bowling>(Box(Obj("Terminal", x: -130, y: 1, z: 60, tag: "Terminal"), 0.3f, 0.4f, 0.3f), b =>
             {
                 b.pins = new GameObject[3];
@@ -149,7 +149,7 @@ namespace Host
                 b.ball = Add<Rigidbody>(Box(Obj("BowlingBall", x: -134, y: 0.15f, z: 61.3f), 0.3f, 0.3f, 0.3f)).gameObject;
             });
 
-            // J35 a wall clock with its second hand, and two wind towers' rotors.
+            // A wall clock with its second hand, and two wind towers' rotors.
             Add<Clock>(Obj("Clock", x: -130, y: 2, z: 75), c => c.seconds = Obj("SecondHand", c.gameObject).transform);
             Add<WindTower>(Obj("WindRotor1", Obj("WindTower1", x: -160, y: 0, z: 85), 0, 12, 0));
             Add<WindTower>(Obj("WindRotor2", Obj("WindTower2", x: -175, y: 0, z: 85), 0, 12, 0));

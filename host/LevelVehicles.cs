@@ -1,5 +1,5 @@
 // The level's vehicles, the tower's machine, the airship, birds, wire connectors and the mobile
-// controls (jobs J36-J44), in the region x 200..600, z -300..300, and on the Tower and Airship.
+// controls, in the region x 200..600, z -300..300, and on the Tower and Airship.
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.InputSystem.UI;
@@ -54,7 +54,7 @@ namespace Host
                 d.peopleMesh = Obj("CarDriver", car, -0.5f, 0.8f, 0);
                 d.cameraPos = Obj("CarCameraPos", car, 0, 2, 0).transform;
             });
-            // J18: a person standing in the car's way, at a node of their own.
+            // A person standing in the car's way, at a node of their own.
             Person("Pedestrian", 250, -165, 0).GetComponent<People>().isNotToDelete = true;
             Obj("PedestrianNode", null, 250, 0, -165, "PeopleNode");
             // Ahead of the car: ground it may run over, then two walls less than a second apart.

@@ -1,4 +1,4 @@
-// J11-J16: weapon inventory, guns, melee, throwables, gas, shop.
+// Weapon inventory, guns, melee, throwables, gas, shop.
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -19,7 +19,7 @@ public class CombatTests : GameTest
     void Take(int position) => Run("scroll " + position, "wait 0.05");
 
     [Fact]
-    public void J11_TheWheelCyclesAndWrapsWithHandsIconAndAmmoText()
+    public void TheWheelCyclesAndWrapsWithHandsIconAndAmmoText()
     {
         Start();
         Assert.Equal(Enumerable.Range(0, 19), Weapons.allWeapons);
@@ -42,7 +42,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J11_NoScrollingWhilePausedInACarOrDead()
+    public void NoScrollingWhilePausedInACarOrDead()
     {
         Start();
         Run("press Escape", "scroll 2");
@@ -61,7 +61,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J11_QAndBRefillGunsAndAddThrowablesButBAloneDoesNot()
+    public void QAndBRefillGunsAndAddThrowablesButBAloneDoesNot()
     {
         Start();
         Get<Gun>("handsAK").ammoNow = 3;
@@ -75,7 +75,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J12_AShotBleedsAndHurtsAPersonSparksAndPushesACrateAndBreaksAMachinePart()
+    public void AShotBleedsAndHurtsAPersonSparksAndPushesACrateAndBreaksAMachinePart()
     {
         Start();
         Take(3);
@@ -95,7 +95,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J12_AutomaticsFireWhileHeldWithTheShotDelayOthersOncePerClickNoneWhilePaused()
+    public void AutomaticsFireWhileHeldWithTheShotDelayOthersOncePerClickNoneWhilePaused()
     {
         Start();
         Take(3);
@@ -110,7 +110,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J12_RReloadsANotFullMagazineThroughItsAnimationEventsAnEmptyOneClicks()
+    public void RReloadsANotFullMagazineThroughItsAnimationEventsAnEmptyOneClicks()
     {
         Start();
         Take(3);
@@ -150,7 +150,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J13_HandsAndKnifeHitTheHitboxInFrontAndTheKnifeBleeds()
+    public void HandsAndKnifeHitTheHitboxInFrontAndTheKnifeBleeds()
     {
         Start();
         Take(1);
@@ -167,7 +167,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J13_NothingInFrontPlaysTheSwingButNoSlap()
+    public void NothingInFrontPlaysTheSwingButNoSlap()
     {
         Start();
         Take(1);
@@ -177,7 +177,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J14_AGrenadeExplodesAfterThreeSecondsBreakingThrowingAndShakingThenGoes()
+    public void AGrenadeExplodesAfterThreeSecondsBreakingThrowingAndShakingThenGoes()
     {
         Start();
         Take(7);
@@ -212,7 +212,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J14_ABallBouncesWithSoundAndSmallDamageAndBreaksGlassAhead()
+    public void ABallBouncesWithSoundAndSmallDamageAndBreaksGlassAhead()
     {
         Start();
         Take(9);
@@ -227,7 +227,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J14_EachThrowableThrowsItsToyAndPlainBallsGoAfterTwentySecondsButTheBasketball()
+    public void EachThrowableThrowsItsToyAndPlainBallsGoAfterTwentySecondsButTheBasketball()
     {
         Start();
         Take(9);
@@ -248,7 +248,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J15_TheJerrycanJetsGasThatGassesAPersonAndGoesAfterTenSeconds()
+    public void TheJerrycanJetsGasThatGassesAPersonAndGoesAfterTenSeconds()
     {
         Start();
         Take(17);
@@ -263,7 +263,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J15_OneJetASecondAndTheGasHitsAtMostOnceEachHalfSecond()
+    public void OneJetASecondAndTheGasHitsAtMostOnceEachHalfSecond()
     {
         Start();
         Get<NavMeshAgent>("Victim").enabled = false;
@@ -282,7 +282,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J16_BuyingTakesThePriceAndAddsTheWeaponTheFreeBallsLeaveTheShelf()
+    public void BuyingTakesThePriceAndAddsTheWeaponTheFreeBallsLeaveTheShelf()
     {
         Start();
         Get<Gun>("handsAK").ammoNow = 3;
@@ -301,7 +301,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void J16_EachPriceIsTakenAndTooLittleMoneyBuysNothing()
+    public void EachPriceIsTakenAndTooLittleMoneyBuysNothing()
     {
         Start();
         var prices = new (string item, int price)[]

@@ -1,4 +1,4 @@
-// J1-J5: main menu, new game and continue, options, in-game menu, pause and crosshair.
+// Main menu, new game and continue, options, in-game menu, pause and crosshair.
 using StarterAssets;
 using TMPro;
 using UnityEngine;
@@ -8,7 +8,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J1_MainMenuShowsGlowsHoversAndStepsItemsWithinTheList()
+    public void MainMenuShowsGlowsHoversAndStepsItemsWithinTheList()
     {
         Start("MainMenu");
         string screen = Run("wait 0.5", "hover NewGameButton");
@@ -30,7 +30,7 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData("StartGame")]
     [InlineData("ResumeGame")]
-    public void J2_NewGameAndContinueGoThroughLoadingToTheHouseSpawn(string button)
+    public void NewGameAndContinueGoThroughLoadingToTheHouseSpawn(string button)
     {
         Start("MainMenu");
         Global.isPassed = true;
@@ -42,7 +42,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_OptionsAreSavedAndReadBackAtTheNextStart()
+    public void OptionsAreSavedAndReadBackAtTheNextStart()
     {
         Start();
         Run("press Escape", "click Scripts ToOptions", "click VolumeSlider value 0.25", "click MouseSlider value 4.2", "click Scripts LeftResolution",
@@ -61,7 +61,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_OptionListsStopAtTheirEnds()
+    public void OptionListsStopAtTheirEnds()
     {
         Start("MainMenu");
         for (int i = 0; i < 12; i++) Run("click Scripts RightLanguage", "click Scripts RightResolution", "click Scripts LeftQuality");
@@ -75,7 +75,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_EscapeOpensTheMenuAndItsButtonsResumeLeaveAndQuit()
+    public void EscapeOpensTheMenuAndItsButtonsResumeLeaveAndQuit()
     {
         Start();
         Assert.Contains("time scale 0", Run("press Escape"));
@@ -90,7 +90,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_EscapeDoesNothingInTheMainMenuOrWhenDead()
+    public void EscapeDoesNothingInTheMainMenuOrWhenDead()
     {
         Start("MainMenu");
         Run("click Scripts ToOptions", "press Escape");
@@ -101,7 +101,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_PauseStopsTimeFreesTheCursorAndStopsTheController()
+    public void PauseStopsTimeFreesTheCursorAndStopsTheController()
     {
         Start();
         Assert.True(Obj("Dot").active);

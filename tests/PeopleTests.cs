@@ -1,4 +1,4 @@
-// J10, J18-J22: people, spawn points, dialogue, arena, duel arena, wanted level and cops.
+// People, spawn points, dialogue, arena, duel arena, wanted level and cops.
 using System.Linq;
 using System.Reflection;
 using StarterAssets;
@@ -22,7 +22,7 @@ public class PeopleTests : GameTest
         Run(new[] { "goto " + who, "look " + who, "press E" }.Concat(buttons.Select(b => "click Scripts " + b)).ToArray());
 
     [Fact]
-    public void J18_CiviliansFleeFightersHitBackTheDeadLieUntilRemovedAndTheKnockedDownStandUp()
+    public void CiviliansFleeFightersHitBackTheDeadLieUntilRemovedAndTheKnockedDownStandUp()
     {
         Start();
         Run("scroll 1");
@@ -86,7 +86,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J19_SpawnPointsPutPeopleWalkingStandingAndSitting()
+    public void SpawnPointsPutPeopleWalkingStandingAndSitting()
     {
         Start();
         int before = Persons.Length;
@@ -119,7 +119,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J20_DialogueOpensPausesChangesLinesAndCloses()
+    public void DialogueOpensPausesChangesLinesAndCloses()
     {
         Start();
         Dialogue("Stranger");
@@ -148,7 +148,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J21_ArenaLocksTheDoorFightsAndPaysLevelTimesFiftyThoughTheFirstDeadIsRemoved()
+    public void ArenaLocksTheDoorFightsAndPaysLevelTimesFiftyThoughTheFirstDeadIsRemoved()
     {
         Start();
         Random.InitState(3); // the two enemies start at different spawn points
@@ -177,7 +177,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J22_DuelWithSpectatorsWhistleAndOneSharpshooter()
+    public void DuelWithSpectatorsWhistleAndOneSharpshooter()
     {
         Start();
         Run("scroll 1");
@@ -201,7 +201,7 @@ public class PeopleTests : GameTest
     }
 
     [Fact]
-    public void J10_AKillInTownRaisesTheWantedLevelAndArmedCopsComeFromAfarGunDrawn()
+    public void AKillInTownRaisesTheWantedLevelAndArmedCopsComeFromAfarGunDrawn()
     {
         Start();
         WantedPoints(71);

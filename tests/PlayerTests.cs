@@ -1,4 +1,4 @@
-// J6-J9, J17, J23-J26: walk and look, interact, damage and death, money, drag, collect and save,
+// Walk and look, interact, damage and death, money, drag, collect and save,
 // keycards, level change, old ship door.
 using System.IO;
 using System.Linq;
@@ -13,7 +13,7 @@ public class PlayerTests : GameTest
     static void Keys(bool down, params KeyCode[] keys) { foreach (var k in keys) Input.SetKey(k, down); }
 
     [Fact]
-    public void J6_WalkRunLookAndPush()
+    public void WalkRunLookAndPush()
     {
         Start();
         Run("goto PushCrate");
@@ -45,7 +45,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J6_NoPushWithCanPushOff()
+    public void NoPushWithCanPushOff()
     {
         Start();
         Get<BasicRigidBodyPush>("Player").canPush = false;
@@ -60,7 +60,7 @@ public class PlayerTests : GameTest
     [InlineData("KeycardBlue", "Keycards collected: 1/4")]
     [InlineData("DoorToIsland", "[Loading]")]
     [InlineData("OldShipDoor", "[SmallTown]")]
-    public void J7_IconForEachKindAndEUsesIt(string name, string after)
+    public void IconForEachKindAndEUsesIt(string name, string after)
     {
         Start();
         Run("goto " + name, "look " + name, "wait 0.05");
@@ -69,7 +69,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J7_NoIconForWallNothingDragObjectOrWhilePaused()
+    public void NoIconForWallNothingDragObjectOrWhilePaused()
     {
         Start();
         Run("goto PlainWall", "look PlainWall", "wait 0.05");
@@ -85,7 +85,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J8_ACopsPunchesLowerHealthAndBarThenDeathThrowsCameraAndReloads()
+    public void ACopsPunchesLowerHealthAndBarThenDeathThrowsCameraAndReloads()
     {
         Start();
         Params.maxCops = 1;
@@ -114,7 +114,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J9_MoneyPickupsAddAndPlayCoins()
+    public void MoneyPickupsAddAndPlayCoins()
     {
         Start();
         Assert.Contains("Scripts: coins", Use("Money1"));
@@ -129,7 +129,7 @@ public class PlayerTests : GameTest
     [InlineData("DragBox", true, false)]
     [InlineData("MannequinArm", false, true)]
     [InlineData("PlainWall", false, false)]
-    public void J17_DragPullsTheBodyToTheTurnedViewAndReleaseLetsGo(string name, bool spring, bool hinge)
+    public void DragPullsTheBodyToTheTurnedViewAndReleaseLetsGo(string name, bool spring, bool hinge)
     {
         Start();
         float Gap() => Vector3.Distance(Obj("DragJoint").transform.position, Obj(name).transform.position);
@@ -146,7 +146,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J23_CollectCountsShowsSavesAndReloadRemoves()
+    public void CollectCountsShowsSavesAndReloadRemoves()
     {
         Start();
         Assert.Contains("Flowers collected: 1/100", Use("Flower2"));
@@ -169,7 +169,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J23_LoadSplitsUnderscoredNamesAndRemovesOnlySameLevelSameType()
+    public void LoadSplitsUnderscoredNamesAndRemovesOnlySameLevelSameType()
     {
         File.WriteAllLines(Path.Combine(Application.persistentDataPath, "SaveData.sav"),
             new[] { "Town_2_Regular_Obj 0", "Town_2_Rare_Obj 1", "Island_Rare_Obj 2", "not a save line" });
@@ -181,7 +181,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J24_KeycardsAddAndShowCountQAndCAddAllFour()
+    public void KeycardsAddAndShowCountQAndCAddAllFour()
     {
         Start();
         string[] all = { "Blue", "Red", "Green", "Yellow" };
@@ -196,7 +196,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J25_DoorAndTriggerKeepMoneyWeaponsKeycardsAndSpawnByLevelLeft()
+    public void DoorAndTriggerKeepMoneyWeaponsKeycardsAndSpawnByLevelLeft()
     {
         Start();
         Use("Money1");
@@ -232,7 +232,7 @@ public class PlayerTests : GameTest
     [InlineData("Laboratory", "BigCity", "bigCityToLabSpawn")]
     [InlineData("SmallTown", "Town_2", "town2TruckSpawn")]
     [InlineData("CastleInterior", "Town_2", "town2ToCastleSpawn")]
-    public void J25_SpawnForEachPairOfLevels(string from, string to, string spawn)
+    public void SpawnForEachPairOfLevels(string from, string to, string spawn)
     {
         Start(from);
         Use("DoorTo" + to);
@@ -243,7 +243,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J25_TriggerIgnoresBodiesOtherThanThePlayer()
+    public void TriggerIgnoresBodiesOtherThanThePlayer()
     {
         Start();
         Obj("PushCrate").transform.position = Obj("TriggerToForest").transform.position;
@@ -252,7 +252,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J26_OldShipDoorLockedThenTheOldKeyUnlocksItAndETravels()
+    public void OldShipDoorLockedThenTheOldKeyUnlocksItAndETravels()
     {
         Start();
         Assert.Contains("[SmallTown]", Use("OldShipDoor"));
@@ -266,7 +266,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void J26_TheKeyOnAnotherObjectLeavesTheDoorLocked()
+    public void TheKeyOnAnotherObjectLeavesTheDoorLocked()
     {
         Start();
         Run("scroll 8", "goto PlainWall", "look PlainWall", "press Mouse0");
@@ -278,7 +278,7 @@ public class PlayerTests : GameTest
     [InlineData("ShipInterior", "SmallTown", "Island")]
     [InlineData("ShipInterior", "Island", "SmallTown")]
     [InlineData("ShipInterior", "", "SmallTown")]
-    public void J26_TheDoorsRuleOfLevels(string level, string last, string to)
+    public void TheDoorsRuleOfLevels(string level, string last, string to)
     {
         Global.lastLevel = last;
         Start(level);

@@ -1,4 +1,4 @@
-// J27-J35: doors, roll doors, drawers, elevators, microwave and food, tap and bath, bowling, clock and wind towers.
+// Doors, roll doors, drawers, elevators, microwave and food, tap and bath, bowling, clock and wind towers.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,7 +11,7 @@ public class PropTests : GameTest
     static string Text(string name) => Get<Text>(name).text;
 
     [Fact]
-    public void J27_DoorOpensAndClosesWithItsSoundsAndTurnsItsHandles()
+    public void DoorOpensAndClosesWithItsSoundsAndTurnsItsHandles()
     {
         Start();
         Assert.Contains("FrontDoor: doorOpen", Use("FrontDoor"));
@@ -24,7 +24,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J27_LockedDoorsSoundClosedOrKnockOnceInThreeSeconds()
+    public void LockedDoorsSoundClosedOrKnockOnceInThreeSeconds()
     {
         Start();
         Assert.Contains("LockedDoor: doorClosed", Use("LockedDoor") + Run("wait 1"));
@@ -35,7 +35,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J28_RollDoorsOpenWhileThePlayerIsInTheTriggerAndCloseWhenTheyLeave()
+    public void RollDoorsOpenWhileThePlayerIsInTheTriggerAndCloseWhenTheyLeave()
     {
         Start();
         Run("goto RollDoorTrigger", "wait 1.2");
@@ -47,7 +47,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J28_ARigidbodyStillInsideKeepsThemOpenUntilItLeavesToo()
+    public void ARigidbodyStillInsideKeepsThemOpenUntilItLeavesToo()
     {
         Start();
         Get<Rigidbody>("RollCrate").velocity = new Vector3(0, 0, 2);
@@ -60,7 +60,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J29_DrawerSlidesOpenAndShutWithItsSound()
+    public void DrawerSlidesOpenAndShutWithItsSound()
     {
         Start();
         Assert.Contains("Drawer2: drawer", Use("Drawer2"));
@@ -72,7 +72,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J30_ElevatorCarriesThePlayerAndTheCrateUpAndOpensItsDoors()
+    public void ElevatorCarriesThePlayerAndTheCrateUpAndOpensItsDoors()
     {
         Start();
         Use("CallButton1");
@@ -99,7 +99,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J30_AButtonWhileItRunsIsIgnoredAndAPlayerOutsideStaysBehind()
+    public void AButtonWhileItRunsIsIgnoredAndAPlayerOutsideStaysBehind()
     {
         Start();
         Use("ElevatorButton2");
@@ -116,7 +116,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J31_TwoStopElevatorTakesThePlayerFromFloor1To10()
+    public void TwoStopElevatorTakesThePlayerFromFloor1To10()
     {
         Start();
         Use("BaseCallButton1");
@@ -140,7 +140,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J32_MicrowaveWarmsTheFoodInsideWithTheDoorLockedThenBeepsAndUnlocks()
+    public void MicrowaveWarmsTheFoodInsideWithTheDoorLockedThenBeepsAndUnlocks()
     {
         Start();
         Use("MicrowaveDoor");
@@ -167,7 +167,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J32_TimeStepsStopAtTheirEndsAndStopOpenDoorColdFoodAndRemovedFoodDoNothing()
+    public void TimeStepsStopAtTheirEndsAndStopOpenDoorColdFoodAndRemovedFoodDoNothing()
     {
         Start();
         Use("MWLeft");
@@ -202,7 +202,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J33_TapFillsTheBathAndOnlyThenTheBathSeatsThePlayerUntilE()
+    public void TapFillsTheBathAndOnlyThenTheBathSeatsThePlayerUntilE()
     {
         Start();
         Use("Bath");
@@ -222,7 +222,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J33_TapOffStopsTheJetAndDrainsAndTheBathRefusesAgain()
+    public void TapOffStopsTheJetAndDrainsAndTheBathRefusesAgain()
     {
         Start();
         Use("WaterTap");
@@ -237,7 +237,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J34_TerminalPutsThePinsAndTheBallBackAtRest()
+    public void TerminalPutsThePinsAndTheBallBackAtRest()
     {
         Start();
         Vector3 pin = At("Pin2"), ball = At("BowlingBall");
@@ -257,7 +257,7 @@ public class PropTests : GameTest
     }
 
     [Fact]
-    public void J35_ClockStepsSixDegreesASecondAndWindTowersTurn()
+    public void ClockStepsSixDegreesASecondAndWindTowersTurn()
     {
         Start();
         Run("goto Clock", "wait 0.9");

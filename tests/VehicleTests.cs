@@ -1,5 +1,5 @@
-// J36-J43: car, helicopter, motor boat, raft, airship, machine, birds, wire connectors (J44, the
-// mobile build, is a step of .ci/run).
+// Car, helicopter, motor boat, raft, airship, machine, birds, wire connectors (the mobile build
+// is a step of .ci/run).
 using System.Collections.Generic;
 using System.Linq;
 using Cinemachine;
@@ -17,7 +17,7 @@ public class VehicleTests : GameTest
     static int Birds => BirdObjects.Count();
 
     [Fact]
-    public void J36_CarGetInDriveHitAndGetOut()
+    public void CarGetInDriveHitAndGetOut()
     {
         Start();
         Run("goto DoorTrigger", "look DoorTrigger", "press E");
@@ -58,7 +58,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J37_HeliGetInFlyAndGetOut()
+    public void HeliGetInFlyAndGetOut()
     {
         Start();
         string screen = Run("goto Heli", "look Heli", "press E");
@@ -94,7 +94,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J38_MotorBoatGetInDriveTurnAndGetOut()
+    public void MotorBoatGetInDriveTurnAndGetOut()
     {
         Start();
         Run("goto MotorBoat", "look MotorBoat", "press E");
@@ -120,7 +120,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J39_RaftSailsWithThePlayerTurnsAndSailsBack()
+    public void RaftSailsWithThePlayerTurnsAndSailsBack()
     {
         Start();
         Run("goto Sail", "look Sail", "press E");
@@ -154,7 +154,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J40_AirshipWaitsWithFourKeycardsBoardsAndFliesToItsBase()
+    public void AirshipWaitsWithFourKeycardsBoardsAndFliesToItsBase()
     {
         Start();
         foreach (var color in new[] { "Blue", "Red", "Green", "Yellow" }) Use("Keycard" + color);
@@ -192,7 +192,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J41_MachinePartsShotDownEndTheGame()
+    public void MachinePartsShotDownEndTheGame()
     {
         Start();
         Run("scroll 13", "wait 2");
@@ -235,7 +235,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J42_TwentyBirdsFlyAtTheAirNodesAndFarOnesAreReplaced()
+    public void TwentyBirdsFlyAtTheAirNodesAndFarOnesAreReplaced()
     {
         Start();
         Run("wait 0.1");
@@ -257,7 +257,7 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void J43_WireConnectorsAreRegisteredWhileEnabled()
+    public void WireConnectorsAreRegisteredWhileEnabled()
     {
         Start();
         Assert.Contains("WireManager: connectors=[WirePole1, WirePole2]", Run("show WireManager"));
